@@ -1,0 +1,249 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Media;
+
+namespace Shared
+{
+    /// <summary>
+    /// 色
+    /// </summary>
+    public static class Colors
+    {
+        /// <summary>
+        /// One palette entry. Name is empty for generated colours.
+        /// </summary>
+        public class ColorItem
+        {
+            public Color Color { get; set; }
+            public string Name { get; set; }
+        }
+
+        public static ColorItem[] DefaultColors
+        {
+            get
+            {
+                // Rebuilt from the embedded resource on every access. Each line is "colour,name",
+                // with the colour in any form ColorConverter accepts, such as #RRGGBB.
+                System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
+                List<ColorItem> colors = new List<ColorItem>();
+
+                // A missing resource gives a null stream, and the StreamReader constructor then
+                // throws.
+                using (Stream stream = assembly.GetManifestResourceStream("Shared.Resources.colors_all.txt"))
+                {
+                    // Encoding.Default is the system ANSI code page, so the resource text must be
+                    // saved in that encoding.
+                    System.IO.TextReader sr = new StreamReader(stream, System.Text.Encoding.Default);
+                    while (sr != null)
+                    {
+                        string temp = sr.ReadLine();
+                        // Reading stops at the first blank line or at end of stream, where
+                        // ReadLine returns null; the loop condition itself never ends the loop.
+                        if (string.IsNullOrWhiteSpace(temp)) break;
+                        string[] vs = temp.Split(new char[] { ',' });
+                        // A line without a comma throws IndexOutOfRangeException, and an
+                        // unparsable colour throws from ColorConverter.
+                        colors.Add(new ColorItem { Name = vs[1], Color = (Color)System.Windows.Media.ColorConverter.ConvertFromString(vs[0]) });
+                    }
+                    return colors.ToArray();
+                }
+            }
+        }
+        
+        /// <summary>
+        /// 全色を作る
+        /// </summary>
+        public static ColorItem[] AllColors
+        {
+            get
+            {
+                System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
+                List<ColorItem> colors = new List<ColorItem>();
+
+                // Builds a 10×10×10 grid of 1000 opaque colours, with red varying slowest and blue
+                // fastest. Channel steps are 25, so values run from 0 to 225; entry 123 is R=25,
+                // G=50, B=75.
+                for (int i = 0; i < 10; i++)
+                {
+                    for (int j = 0; j < 10; j++)
+                    {
+                        for (int k = 0; k < 10; k++)
+                        {
+                            colors.Add(new ColorItem { Name = "", Color = new Color() { R = (byte)(i * 25), G = (byte)(j * 25), B = (byte)(k * 25), A = 255 } });
+                        }
+                    }
+                }
+
+                return colors.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Each getter parses its string again on every call, so every read returns a fresh Color.
+        /// </summary>
+        public static class Flat
+        {
+            public static Color Turquoise { 
+                get {
+                    // Eight hex digits are read as ARGB, so the leading FF is the alpha. The
+                    // six-digit strings below get alpha 255.
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#FFDFD991");
+                    return color;
+                }
+            }
+            public static Color Emerland
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#2ecc71");
+                    return color;
+                }
+            }
+            public static Color Peterriver
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#3498db");
+                    return color;
+                }
+            }
+            public static Color Amethyst
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#9b59b6");
+                    return color;
+                }
+            }
+            public static Color Wetasphalt
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#34495e");
+                    return color;
+                }
+            }
+            public static Color Greensea
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#16a085");
+                    return color;
+                }
+            }
+            public static Color Nephritis
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#27ea60");
+                    return color;
+                }
+            }
+            public static Color Belizehole
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#2980b9");
+                    return color;
+                }
+            }
+            public static Color Wisteria
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#8e44ad");
+                    return color;
+                }
+            }
+            public static Color Midnightblue
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#2c3e50");
+                    return color;
+                }
+            }
+            public static Color Sunflower
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#f1c40f");
+                    return color;
+                }
+            }
+            public static Color Carrot
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#e67e22");
+                    return color;
+                }
+            }
+            public static Color Alizarin
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#e74c3c");
+                    return color;
+                }
+            }
+            public static Color Clouds
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#ecf0f1");
+                    return color;
+                }
+            }
+            public static Color Concrete
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#95a5a6");
+                    return color;
+                }
+            }
+            public static Color Orange
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#f39c12");
+                    return color;
+                }
+            }
+            public static Color Pumpkin
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#d35400");
+                    return color;
+                }
+            }
+            public static Color Pomegranate
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#c0392b");
+                    return color;
+                }
+            }
+            public static Color Silver
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#bdc3c7");
+                    return color;
+                }
+            }
+            public static Color Asbestos
+            {
+                get
+                {
+                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#7f8c8d");
+                    return color;
+                }
+            }
+        }
+
+}
+}

@@ -1,0 +1,35 @@
+using System;
+
+namespace Shared.Data
+{
+	public class TableAttribute : Attribute
+	{
+		private string _name;
+		protected Guid instanceGUID;
+
+		public TableAttribute()
+		{
+			// A fresh GUID per instance makes TypeId unique, so several instances on one type stay
+			// distinct.
+			this.instanceGUID = Guid.NewGuid();
+		}
+		public string Name
+		{
+			get
+			{
+				return _name;
+			}
+			set
+			{
+				_name = value;
+			}
+		}
+		public override object TypeId
+		{
+			get
+			{
+				return this.instanceGUID;
+			}
+		}
+	}
+}
