@@ -326,7 +326,7 @@ namespace Shared.Control
                             {
                                 Separator separator = new Separator();
                                 separator.BorderThickness = new Thickness(0.5);
-                                separator.BorderBrush = new SolidColorBrush(Colors.LightGray);
+                                separator.BorderBrush = new SolidColorBrush(System.Windows.Media.Colors.LightGray);
                                 Grid.SetColumn(separator, 1);
                                 Grid.SetRow(separator, rowIndex);
                                 this.gridProperties.Children.Add(separator);
@@ -357,7 +357,7 @@ namespace Shared.Control
                             {
                                 Separator separator = new Separator();
                                 separator.BorderThickness = new Thickness(0.5);
-                                separator.BorderBrush = new SolidColorBrush(Colors.LightGray);
+                                separator.BorderBrush = new SolidColorBrush(System.Windows.Media.Colors.LightGray);
                                 Grid.SetColumn(separator, 0);
                                 Grid.SetRow(separator, rowIndex);
                                 Grid.SetColumnSpan(separator, 2);

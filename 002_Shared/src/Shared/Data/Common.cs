@@ -5,43 +5,6 @@ using System.Security.Cryptography;
 namespace Shared.Data
 {
     /// <summary>
-    /// Represents a data column in an EDM.
-    /// </summary>
-    [EdmComponentConfigurationAttribute("column")]
-    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field)]
-    public class ColumnAttribute : Attribute
-    {
-        /// <summary>
-        /// Initializes a new instance of the <see cref="ColumnAttribute" /> class with a blank name.
-        /// </summary>
-        public ColumnAttribute()
-            : this(string.Empty)
-        {
-        }
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="ColumnAttribute" /> class.
-        /// with the specified name.
-        /// </summary>
-        /// <param name="name">The column name to use in the conceptual model</param>
-        public ColumnAttribute(string name)
-        {
-            // The parameterless constructor passes an empty string, so the default name is blank
-            // rather than null.
-            this.Name = name;
-        }
-
-        /// <summary>
-        /// Gets or sets the column name.
-        /// </summary>
-        /// <value>
-        /// The column name.
-        /// </value>
-        public string Name { get; set; }
-
-    }
-
-    /// <summary>
     /// Marker attribute with no members; only its presence matters.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field)]

@@ -62,8 +62,8 @@ namespace Shared.Dialog
 			DataContext = this;
 			FileName = null;
 			#region PreparseDirectoriesの用意
-			Shared.Windows.Directories.SetTargetApplication(Assembly.GetExecutingAssembly());
-			Shared.Windows.Directories.PrepareDirectories();
+			Shared.Directories.SetTargetApplication(Assembly.GetExecutingAssembly());
+			Shared.Directories.PrepareDirectories();
 			#endregion
 			InitializeComponent();
 		}

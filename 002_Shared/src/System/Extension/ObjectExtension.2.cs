@@ -9,7 +9,7 @@ namespace System.Extension
     /// <summary>
     /// オブジェクトの拡張メソッド
     /// </summary>
-    public static class ObjectExtension
+    public static partial class ObjectExtension
     {
         /// <summary>
         /// XMLをSerializeして返します。

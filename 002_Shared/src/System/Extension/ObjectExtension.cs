@@ -15,16 +15,8 @@ namespace System.Extension
         public List<int> Index { get; set; }
     }
 
-    public static class ObjectExtension
+    public static partial class ObjectExtension
     {
-        public static string Serialize(this object obj)
-        {
-            JsonConvert.DefaultSettings = () => new JsonSerializerSettings
-            {
-                TypeNameHandling = TypeNameHandling.All
-            };
-            return JsonConvert.SerializeObject(obj, Newtonsoft.Json.Formatting.Indented);
-        }
         public static void SaveEx<T>(this T obj, string file)
         {
             JsonConvert.DefaultSettings = () => new JsonSerializerSettings
@@ -49,7 +41,7 @@ namespace System.Extension
             w.Close();
             w.Dispose();
         }
-        public static object Load(string strobject)
+        public static object Load(this string strobject)
         {
             JsonConvert.DefaultSettings = () => new JsonSerializerSettings
             {
@@ -66,11 +58,6 @@ namespace System.Extension
             return null;
         }
 
-
-        public static T Deserialize<T>(string message)
-        {
-            return (T)JsonConvert.DeserializeObject(message, typeof(T));
-        }
         public static List<T> ImportFromExcelFile<T>(this object obj, string filename, string sheet, List<MemberPair> memberPairT)
         {
             List<MemberPair> memberPairs = new List<MemberPair>();

@@ -574,7 +574,7 @@ namespace Shared.Data.SQLite
                     query += string.Format(" = {0};", IndexToId[index]);
                     // Each fetch returns a new object and subscribes to it, so repeated reads of
                     // one position add more tracked instances.
-                    var item = Connection?.Query<T>(query).First();
+                    var item = Connection.Query<T>(query).First();
                     if (item is INotifyPropertyChanged)
                     {
                         (item as INotifyPropertyChanged).PropertyChanged += SQLiteCollection_PropertyChanged;
