@@ -13,7 +13,7 @@ using Shared.Windows;
 using System.Windows.Controls.Extension;
 using FolderExplorer.Model;
 using Model = FolderExplorer.Model;
-using Microsoft.WindowsAPICodePack.Shell;
+using System.Collections.ObjectModel;
 
 namespace FolderExplorer
 {
@@ -419,8 +419,8 @@ namespace FolderExplorer
                         var updatestatus = FileItemModel.CompareFileElements(file, this.Files[j]);
                         // Only elements the search parameters select to compare count as a change;
                         // any other difference leaves the file marked as it was.
-                        updatestatus &= this.Parameter.CompareElements;
-                        if (updatestatus != Model.FileUpdatedElement.None)
+                        updatestatus &= (Model.FileUpdatedElement)this.Parameter.CompareElements;
+                        if (updatestatus != 0)
                         {
                             // A file marked Deleted that exists again is added back to the date,
                             // type, size and count totals, which were taken out when it was marked
@@ -543,7 +543,7 @@ namespace FolderExplorer
                 foreach (var getfile in getfiles)
                 {
                     // Only files with at least one attribute bit in SearchFileType are recorded.
-                    if ((getfile.Attributes & this.Parameter.SearchFileType) != 0)
+                    if ((getfile.Attributes & (FileAttributes)this.Parameter.SearchFileType) != 0)
                     {
                         // Any failure for a single file, such as a file that cannot be opened for
                         // hashing, drops only that file. Its totals are not changed, but the

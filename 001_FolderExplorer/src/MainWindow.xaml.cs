@@ -1360,7 +1360,7 @@ namespace FolderExplorer
             {
                 // Process.Start with a path opens it through its shell association: a folder opens
                 // in Explorer, and a file opens in its default program.
-                System.Diagnostics.Process.Start(path);
+                System.Diagnostics.Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
             }
             else
             {
@@ -1778,7 +1778,7 @@ namespace FolderExplorer
                                     if (IsOneRowSelect && System.IO.Directory.Exists(text))
                                     {
                                         // Starting a folder path opens it in Explorer.
-                                        Process.Start(text);
+                                        Process.Start(new ProcessStartInfo(text) { UseShellExecute = true });
                                     }
                                     break;
                                 case (int)FolderTreeMenu.CopyFullPath:
@@ -1816,7 +1816,7 @@ namespace FolderExplorer
                                 case (int)FileListMenu.OpenInFileExplorer:
                                     if (IsOneRowSelect && System.IO.Directory.Exists(text))
                                     {
-                                        Process.Start(text);
+                                        Process.Start(new ProcessStartInfo(text) { UseShellExecute = true });
                                     }
                                     break;
                                 case (int)FileListMenu.CopyFullPath:
@@ -1832,7 +1832,7 @@ namespace FolderExplorer
                                     if (IsOneRowSelect && System.IO.File.Exists(text))
                                     {
                                         // Opens the file with its default program.
-                                        Process.Start(text);
+                                        Process.Start(new ProcessStartInfo(text) { UseShellExecute = true });
                                     }
                                     break;
                                 case (int)FileListMenu.EditFile:
@@ -1840,7 +1840,7 @@ namespace FolderExplorer
                                     {
                                         // The edit verb asks the shell for the file's registered
                                         // editor rather than its default open action.
-                                        ProcessStartInfo psi = new ProcessStartInfo(text);
+                                        ProcessStartInfo psi = new ProcessStartInfo(text) { UseShellExecute = true };
                                         psi.Verb = "edit";
                                         Process.Start(psi);
                                     }

@@ -120,7 +120,7 @@ namespace FolderExplorer
             var dinfo = new System.IO.DirectoryInfo(folder.FolderFullName);
             // Only the compared elements selected in Parameter.CompareElements count as a change
             // for the root.
-            if ((folder.CompareFolderElements(dinfo)&Parameter.CompareElements) != 0) 
+            if ((folder.CompareFolderElements(dinfo)&(FolderUpdateElement)Parameter.CompareElements) != 0) 
             {
                 folder.UpdateStatus = UpdateStatus.Updated;
                 folder.Date = DateTime.Now;
@@ -257,7 +257,7 @@ namespace FolderExplorer
                         // A folder is taken when it has only the Directory attribute or shares any
                         // attribute with Parameter.SearchFolderType.
                         if (folder.Attributes == System.IO.FileAttributes.Directory
-                            || ((folder.Attributes & Parameter.SearchFolderType) != 0))
+                            || ((folder.Attributes & (System.IO.FileAttributes)Parameter.SearchFolderType) != 0))
                         {
                             FolderNode currentNode = null;
 
@@ -289,7 +289,7 @@ namespace FolderExplorer
                             else
                             {
                                 currentNode.Parameter = Parameter;
-                                if ((currentNode.CompareFolderElements(folder) & Parameter.CompareElements) != 0)
+                                if ((currentNode.CompareFolderElements(folder) & (FolderUpdateElement)Parameter.CompareElements) != 0)
                                 {
                                     currentNode.Date = DateTime.Now;
                                     currentNode.FolderFullName = folder.FullName;
@@ -334,7 +334,7 @@ namespace FolderExplorer
                     if ((folder.Attributes & System.IO.FileAttributes.Directory) != 0)
                     {
                         if (folder.Attributes == System.IO.FileAttributes.Directory
-                            || ((folder.Attributes & Parameter.SearchFolderType) != 0))
+                            || ((folder.Attributes & (System.IO.FileAttributes)Parameter.SearchFolderType) != 0))
 
                         {
                             // A failure while loading one child is logged and that child is

@@ -47,7 +47,7 @@ namespace FolderExplorer.Model
         {
             get
             {
-                if (this._updatestatus == UpdateStatus.NotChanged) return Brushes.Transparent;
+                if (this._updatestatus == UpdateStatus.Same) return Brushes.Transparent;
                 if (this._updatestatus == UpdateStatus.Updated) return Brushes.PaleGoldenrod;
                 if (this._updatestatus == UpdateStatus.Added) return Brushes.LightSeaGreen;
                 if (this._updatestatus == UpdateStatus.Deleted) return Brushes.Crimson;

@@ -1,0 +1,77 @@
+using System;
+using System.Extension;
+using System.IO;
+using FolderExplorer.Model;
+using Xunit;
+
+namespace FolderExplorer.Tests
+{
+    public class ProgramTests
+    {
+        [Fact]
+        public void ExtensionDescriptionComesFromTheShippedList()
+        {
+            Assert.Equal("テキスト ドキュメント", FileExtensions.GetApplicationName(".TXT"));
+            Assert.Equal("テキスト ドキュメント", FileExtensions.GetApplicationName(".txt"));
+        }
+
+        [Fact]
+        public void CompareFolderElementsFlagsWhatDiffers()
+        {
+            var path = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+            try
+            {
+                var folder = new FolderItemModel
+                {
+                    ParentID = 1,
+                    FolderName = path.Name,
+                    Attributes = path.Attributes,
+                    CreationTime = path.CreationTime,
+                    LastAccessTime = path.LastAccessTime,
+                    LastWriteTime = path.LastWriteTime,
+                };
+                Assert.Equal((FolderUpdateElement)0, folder.CompareFolderElements(path));
+
+                folder.LastWriteTime = path.LastWriteTime.AddSeconds(-1);
+                folder.Attributes |= FileAttributes.Hidden;
+                folder.FolderName = "renamed";
+                Assert.Equal(FolderUpdateElement.LastWriteTime | FolderUpdateElement.Attributes | FolderUpdateElement.Name,
+                    folder.CompareFolderElements(path));
+            }
+            finally
+            {
+                path.Delete();
+            }
+        }
+
+        [Fact]
+        public void OptionsFileReadsBackWhatWasSaved()
+        {
+            var file = Path.GetTempFileName();
+            try
+            {
+                var options = new OptionModel
+                {
+                    ThreadCount = 7,
+                    AnonymizeFileName = true,
+                    SearchFileType = SearchFileType.Hidden,
+                    CompareElements = CompareElement.Size,
+                    HashArgorithm = HashMethod.SHA256,
+                };
+                options.SaveEx(file);
+
+                var loaded = (OptionModel)ObjectExtension.Load(file);
+                Assert.Equal(7, loaded.ThreadCount);
+                Assert.True(loaded.AnonymizeFileName);
+                Assert.False(loaded.AnonymizeFolderName);
+                Assert.Equal(SearchFileType.Hidden, loaded.SearchFileType);
+                Assert.Equal(CompareElement.Size, loaded.CompareElements);
+                Assert.Equal(HashMethod.SHA256, loaded.HashArgorithm);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
+}
