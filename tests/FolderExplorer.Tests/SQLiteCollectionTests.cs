@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using Shared;
 using Shared.Data;
 using Shared.Data.SQLite;
 using Xunit;
+
+// SqlHelper's schema cache is not built for two threads at once, as in the program.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace FolderExplorer.Tests
 {
@@ -68,6 +72,45 @@ namespace FolderExplorer.Tests
                 var page = new List<Item>();
                 Assert.Equal(2, collection.CopyTo(page, 2, 5));
                 Assert.Equal(new long[] { 2, 3 }, page.Select(x => x.ID));
+            }
+        }
+
+        [Fact]
+        public void EditedItemComesBackByPositionBeforeCommit()
+        {
+            using (var collection = Create())
+            {
+                collection.AddRange(new[] { new Item { Name = "a" }, new Item { Name = "b" } });
+                var second = (Item)collection[1];
+                second.Name = "b2";
+                Assert.Same(second, collection[1]);
+                Assert.Equal("a", ((Item)collection[0]).Name);
+            }
+        }
+
+        [Fact]
+        public void RemoveDeletesTheItemsRow()
+        {
+            using (var collection = Create())
+            {
+                collection.AddRange(new[] { new Item { Name = "a" }, new Item { Name = "b" } });
+                Assert.True(collection.Remove(new Item { ID = 1 }));
+                Assert.Equal(new[] { "b" }, collection.Select(x => x.Name));
+            }
+        }
+
+        [Fact]
+        public void RemoveAtReportsTheRemovedItem()
+        {
+            using (var collection = Create())
+            {
+                collection.AddRange(new[] { new Item { Name = "a" }, new Item { Name = "b" } });
+                NotifyCollectionChangedEventArgs args = null;
+                collection.CollectionChanged += (sender, e) => args = e;
+                collection.RemoveAt(1);
+                Assert.Equal("b", ((Item)args.OldItems[0]).Name);
+                Assert.Equal(1, args.OldStartingIndex);
+                Assert.Equal(new[] { "a" }, collection.Select(x => x.Name));
             }
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using Dapper;
+using Shared.Extension;
 
 namespace Shared.Data
 {
@@ -25,8 +26,8 @@ namespace Shared.Data
     {
         public override DateTimeOffset Parse(Object value)
         {
-            // Parsed as date text, not as the "ticks,offsetTicks" pair SetValue writes.
-            return DateTimeOffset.Parse(value.ToString());
+            // Reads the "ticks,offsetTicks" pair that SetValue writes.
+            return value.ToString().FromDateTimeOffsetString();
         }
 
         public override void SetValue(IDbDataParameter parameter, DateTimeOffset value)

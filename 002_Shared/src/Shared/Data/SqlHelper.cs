@@ -426,9 +426,9 @@ namespace Shared.Data
 
             if (obj != null && clm != null)
             {
-                // The key's value, not its property name, is placed after the @, so an object with
-                // Id 5 gives "WHERE Id = @5".
-                strQuery.Append(string.Format(" WHERE {0} = @{1}", clm.Column.Name, clm.Property.GetValue(obj)));
+                // The key is a parameter named for its property, so the statement is run with obj
+                // as its parameters: an object with Id 5 gives "WHERE Id = @Id" with @Id = 5.
+                strQuery.Append(string.Format(" WHERE {0} = @{1}", clm.Column.Name, clm.Property.Name));
             }
             else if (IsAttachPrimaryCondition && clm != null)
             {
@@ -518,7 +518,7 @@ namespace Shared.Data
             strQuery.Append("DELETE FROM " + sch.Table.Name);
             if (obj != null && clm != null)
             {
-                strQuery.Append(string.Format(" WHERE {0} = @{1}", clm.Column.Name, clm.Property.GetValue(obj)));
+                strQuery.Append(string.Format(" WHERE {0} = @{1}", clm.Column.Name, clm.Property.Name));
             }
             else if (IsAttachPrimaryCondition && clm != null)
             {

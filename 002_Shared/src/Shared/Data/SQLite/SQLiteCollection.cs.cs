@@ -537,7 +537,7 @@ namespace Shared.Data.SQLite
                 }
             }
             var query = SqlHelper.BuildDeleteQuery(typeof(T), false, item);
-            var rowAffected = Connection?.Execute(query);
+            var rowAffected = Connection?.Execute(query, item);
             UpdateIndexToIdMap();
             // True only when exactly one row was deleted.
             var ret = rowAffected == 1 ? true : false;
@@ -563,15 +563,16 @@ namespace Shared.Data.SQLite
             get
             {
                 var query = SqlHelper.BuildSelectQuery(typeof(T), true, true, null);
-                // ChangedItems is keyed by ID while index is a position, so the pending copy is
-                // found here only when the two values coincide.
-                if (ChangedItems.ContainsKey(index))
+                // ChangedItems is keyed by ID, so the position is turned into its ID first and an
+                // edited, not yet committed item comes back as edited.
+                var id = IndexToId[index];
+                if (ChangedItems.ContainsKey(id))
                 {
-                    return ChangedItems[index];
+                    return ChangedItems[id];
                 }
                 else
                 {
-                    query += string.Format(" = {0};", IndexToId[index]);
+                    query += string.Format(" = {0};", id);
                     // Each fetch returns a new object and subscribes to it, so repeated reads of
                     // one position add more tracked instances.
                     var item = Connection.Query<T>(query).First();
@@ -644,10 +645,11 @@ namespace Shared.Data.SQLite
             // Position is resolved to a key before the delete, and the map is rebuilt afterwards
             // so later positions shift down by one.
             var idx = IndexToId[index];
+            var item = this[index];
             query += $" = {idx}";
             Connection?.Execute(query);
             UpdateIndexToIdMap();
-            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, index));
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item, index));
             
         }
     }

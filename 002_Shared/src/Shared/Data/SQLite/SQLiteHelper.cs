@@ -113,6 +113,10 @@ namespace Shared.Data.SQLite
         {
             // Dapper type handlers are registered globally on SqlMapper, so each new instance
             // registers them again and the registration affects every Dapper call in the process.
+            // Dapper's own mapping of the two types is removed first, or it would write them
+            // without the handlers' SetValue.
+            SqlMapper.RemoveTypeMap(typeof(DateTime));
+            SqlMapper.RemoveTypeMap(typeof(DateTimeOffset));
             SqlMapper.AddTypeHandler(new DateTimeTypeHandler());
             SqlMapper.AddTypeHandler(new DateTimeOffsetTypeHandler());
 
@@ -342,9 +346,9 @@ namespace Shared.Data.SQLite
         {
             lock (lockUpdate)
             {
-                // The flag passed as true here, where the condition overload passes false, appears
-                // to make the builder add the primary-key WHERE clause.
-                var query = SqlHelper.BuildUpdateQuery(obj.GetType(), true, true, null);
+                // Passing obj makes the builder add the primary-key match, "WHERE Id = @Id", which
+                // Dapper fills from obj.
+                var query = SqlHelper.BuildUpdateQuery(obj.GetType(), true, true, obj);
                 _sqliteConnection.Execute(query, obj, transaction);
             }
         }
@@ -354,7 +358,7 @@ namespace Shared.Data.SQLite
         {
             lock (lockSelectStr)
             {
-                var query = SqlHelper.BuildSelectQuery(typeof(tc), false, true, null);
+                var query = SqlHelper.BuildSelectQuery(typeof(tc), false, false, null);
 
                 if (!string.IsNullOrWhiteSpace(condition))
                 {
@@ -374,10 +378,9 @@ namespace Shared.Data.SQLite
         {
             lock (lockSelectStr)
             {
-                // The filter values are taken from obj by the query builder. No parameter object
-                // is passed to Dapper.
+                // The builder matches the primary key as a parameter, which Dapper fills from obj.
                 var query = SqlHelper.BuildSelectQuery(typeof(tc), false, false, obj);
-                return _sqliteConnection.Query<tc>(query);
+                return _sqliteConnection.Query<tc>(query, obj);
             }
         }
 
