@@ -246,10 +246,11 @@ namespace FolderExplorer
                 }
                 // First() throws when no version row exists, so a file that has the tables but no
                 // version row raises an exception instead of returning false.
-                if(GlobalCollection.Where(x=> x.Element == Version).First().Value != Directories.ApplicationVersion)
+                var version = GlobalCollection.Where(x => x.Element == Version).First().Value;
+                if(version != Directories.ApplicationVersion)
                 {
                     var sender = StatusEvent;
-                    if (sender != null) sender(this, new FolderEventArgs(Resources.LogDataFileVersionDoesNotMatch));
+                    if (sender != null) sender(this, new FolderEventArgs(string.Format(Resources.LogDataFileVersionDoesNotMatch, version, Directories.ApplicationVersion)));
                     return false;
                 }
 

@@ -507,7 +507,7 @@ namespace FolderExplorer
                     f.Date = DateTime.Now;
                     f.Folder = this;
                     f.UpdateStatus = Model.UpdateStatus.Added;
-                    if (this.FileFolderNameMapper == null)
+                    if (this.FileFolderNameMapper == null || !this.Parameter.AnonymizeFileName)
                     {
                         f.FileName = item.Name;
                     }
@@ -587,7 +587,7 @@ namespace FolderExplorer
                             f.FileSize = getfile.Length;
                             f.Date = DateTime.Now;
                             f.Folder = this;
-                            if (this.FileFolderNameMapper == null)
+                            if (this.FileFolderNameMapper == null || !this.Parameter.AnonymizeFileName)
                             {
                                 f.FileName = getfile.Name;
                             }

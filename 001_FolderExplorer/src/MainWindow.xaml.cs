@@ -875,7 +875,7 @@ namespace FolderExplorer
                 this.SaveOptions();
 
                 // 保存したオプションを再度読み込む
-                this.Options = (Model.OptionModel)ObjectExtension.Load(this.OptionFileName);
+                this.LoadOptions();
 
             }
         }
@@ -959,6 +959,9 @@ namespace FolderExplorer
             this.dataGridErrorFiles.ItemsSource = null;
             this.dataGridFolders.ItemsSource = null;
             this.dataGridFileTypes.ItemsSource = null;
+            this.dataGridCreation.ItemsSource = null;
+            this.dataGridLastAccess.ItemsSource = null;
+            this.dataGridLastWrite.ItemsSource = null;
 
             this.statusLabelStatus.Text = "";
             this.textBoxPath.Text = "";
@@ -1008,6 +1011,9 @@ namespace FolderExplorer
             this.dataGridErrorFiles.ItemsSource = null;
             this.dataGridFolders.ItemsSource = null;
             this.dataGridFileTypes.ItemsSource = null;
+            this.dataGridCreation.ItemsSource = null;
+            this.dataGridLastAccess.ItemsSource = null;
+            this.dataGridLastWrite.ItemsSource = null;
 
             this.statusLabelStatus.Text = "";
             this.textBoxPath.Text = "";
@@ -1701,6 +1707,10 @@ namespace FolderExplorer
                         fileNameCollection.Add(x.FolderFullName);
                     }
                 }
+                else if ((treeview != null) && (treeview.SelectedItem is FolderNode))
+                {
+                    fileNameCollection.Add(((FolderNode)treeview.SelectedItem).FolderFullName);
+                }
 
                 switch (tag.ControlType)
                 {
@@ -2194,6 +2204,18 @@ namespace FolderExplorer
                     this.UpdateStatusBarLabel();
                 }
             );
+
+            // コマンドラインの /D 指定: 解析結果をダイアログなしで保存する
+            // The path is taken once, so only the scan that the command line started saves to it.
+            if (!string.IsNullOrWhiteSpace(this.Parameter?.SaveDataPath))
+            {
+                var filename = this.Parameter.SaveDataPath;
+                this.Parameter.SaveDataPath = null;
+                using (var db = this.folderDatabase)
+                {
+                    this.folderDatabase.Save(filename, this.RootFolderNode);
+                }
+            }
         }
         /// <summary>
         /// フォルダツリー解析開始イベント

@@ -75,7 +75,7 @@ namespace FolderExplorer
             threadPool.MaxThreadCount = Parameter.ThreadCount;
             // The name mapper is attached only when anonymizing, so child name indexes come from
             // one shared mapper for the whole scan.
-            if (Parameter.AnonymizeFolderName)
+            if (Parameter.AnonymizeFolderName || Parameter.AnonymizeFileName)
             {
                 folder.FileFolderNameMapper = FileFolderNameMapper;
             }
@@ -112,7 +112,7 @@ namespace FolderExplorer
         /// </summary>
         public async Task<FolderNode> Update(FolderNode folder)
         {
-            if (Parameter.AnonymizeFolderName == true || folder.FileFolderNameMapper != null)
+            if (Parameter.AnonymizeFolderName || Parameter.AnonymizeFileName || folder.FileFolderNameMapper != null)
             {
                 return null;
             }
@@ -339,7 +339,7 @@ namespace FolderExplorer
                         {
                             // A failure while loading one child is logged and that child is
                             // skipped, so the rest of the level still gets scanned.
-                            var childNode = new FolderNode(Parameter.AnonymizeFolderName ? FileFolderNameMapper : null);
+                            var childNode = new FolderNode(Parameter.AnonymizeFolderName || Parameter.AnonymizeFileName ? FileFolderNameMapper : null);
                             try
                             {
                                 {
