@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Extension;
 using System.IO;
+using System.Linq;
+using System.Windows.Controls.Extension;
 using FolderExplorer.Model;
 using Xunit;
 
@@ -42,6 +45,14 @@ namespace FolderExplorer.Tests
             {
                 path.Delete();
             }
+        }
+
+        [Fact]
+        public void ColumnWidthsReadBackAsSaved()
+        {
+            var widths = new List<ColumnWidthUnitType> { new ColumnWidthUnitType { Name = "File", Width = 300 } };
+            var loaded = widths.Serialize().Deserialize<List<ColumnWidthUnitType>>();
+            Assert.Equal(("File", 300d), (loaded.Single().Name, loaded.Single().Width));
         }
 
         [Fact]
