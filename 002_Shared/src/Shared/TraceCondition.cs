@@ -37,6 +37,7 @@ namespace Shared
         [Conditional("DEBUG")]
         public static void TraceWriteLineIf(TraceFlags flags, string callerclass, string callermethod, string message)
         {
+            Trace.WriteLineIf(IsSet(flags), callerclass + "." + callermethod + " " + message);
         }
 
         [Conditional("DEBUG")]
@@ -46,6 +47,7 @@ namespace Shared
             MethodBase mb = (new StackFrame(1).GetMethod());
             string methodName = mb.Name;
             string className = mb.DeclaringType.Name;
+            Trace.WriteLineIf(IsSet(flags), className + "." + methodName + " " + message);
         }
 
         [Conditional("DEBUG")]
@@ -54,6 +56,7 @@ namespace Shared
             MethodBase mb = (new StackFrame(1).GetMethod());
             string methodName = mb.Name;
             string className = mb.DeclaringType.Name;
+            Trace.WriteLineIf(IsSet(flags), className + "." + methodName);
         }
     }
 

@@ -14,7 +14,7 @@ namespace Shared.Windows
                 dialog.EnsurePathExists = true;
                 dialog.RestoreDirectory = false;
                 dialog.Title = title;
-                if (string.IsNullOrWhiteSpace(targetpath) && dialog.ShowDialog() == CommonFileDialogResult.Ok)
+                if (dialog.ShowDialog() == CommonFileDialogResult.Ok)
                     return dialog.FileName;
                 return null;
             }

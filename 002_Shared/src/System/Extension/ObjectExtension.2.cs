@@ -74,7 +74,7 @@ namespace System.Extension
         /// <param name="result">結果</param>
         /// <param name="xml">XML</param>
         /// <param name="type">型</param>
-        public static void Deserialize(this object result, string xml, Type type)
+        public static object Deserialize(this object result, string xml, Type type)
         {
             try
             {
@@ -86,6 +86,7 @@ namespace System.Extension
                 }
             }
             catch { }
+            return result;
         }
     }
 }

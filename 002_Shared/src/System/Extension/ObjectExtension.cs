@@ -75,7 +75,7 @@ namespace System.Extension
             {
                 IXLWorksheet ws;
                 if (string.IsNullOrWhiteSpace(sheet))
-                    ws = wb.Worksheet(0);
+                    ws = wb.Worksheet(1);
                 else
                     ws = wb.Worksheet(sheet);
 

@@ -174,15 +174,15 @@ namespace System.Windows.Controls.Extension
         /// <param name="sheetname"></param>
         public static void ExportToExcelFile(this DataGrid grid, string filename, string sheetname, bool IsAll = true)
         {
-            // Works through the clipboard: the grid's CSV copy is read back, so whatever the
+            // Works through the clipboard: the grid's tab-separated copy is read back, so whatever the
             // clipboard held is replaced. The grid stays in IncludeHeader mode afterwards, and the
             // first row written is the header.
             grid.ClipboardCopyMode = DataGridClipboardCopyMode.IncludeHeader;
 
             if (IsAll) grid.SelectAll();
             ApplicationCommands.Copy.Execute(null, grid);
-            string var = (string)Clipboard.GetData(DataFormats.CommaSeparatedValue);
-            string[] data = var.Split(new char[] { '\r' });
+            string var = (string)Clipboard.GetData(DataFormats.UnicodeText);
+            string[] data = var.Split(new string[] { "\r\n" }, StringSplitOptions.None);
             
             using (var workbook = new XLWorkbook(XLEventTracking.Disabled))
             {
@@ -191,19 +191,19 @@ namespace System.Windows.Controls.Extension
 
                 foreach (string row in data)
                 {
-                    string[] cells = row.Split(',');
-                    for (int i = 1; i < cells.Length; i++)
+                    string[] cells = row.Split('\t');
+                    for (int i = 0; i < cells.Length; i++)
                     {
                         long num;
                         // Cells that parse as a long are stored as numbers. Anything else,
                         // including decimals, is stored as text.
                         if (long.TryParse(cells[i], out num))
                         {
-                            worksheet.Cell(rowIndex, i).Value = num;
+                            worksheet.Cell(rowIndex, i + 1).Value = num;
                         }
                         else
                         {
-                            worksheet.Cell(rowIndex, i).Value = cells[i];
+                            worksheet.Cell(rowIndex, i + 1).Value = cells[i];
                         }
                     }
                     rowIndex++;

@@ -85,6 +85,7 @@ namespace System.Windows.Media.Imaging.Extension
                     Frames = { BitmapFrame.Create(wbm) },
                 };
                 ppencoder.Save(stream);
+                stream.Position = 0;
                 bmImage.BeginInit();
                 bmImage.CacheOption = BitmapCacheOption.OnLoad;
                 bmImage.StreamSource = stream;
