@@ -420,11 +420,11 @@ namespace FolderExplorer
                         // Only elements the search parameters select to compare count as a change;
                         // any other difference leaves the file marked as it was.
                         updatestatus &= (Model.FileUpdatedElement)this.Parameter.CompareElements;
-                        if (updatestatus != 0)
+                        if (updatestatus != 0 || this.Files[j].UpdateStatus == Model.UpdateStatus.Deleted)
                         {
-                            // A file marked Deleted that exists again is added back to the date,
-                            // type, size and count totals, which were taken out when it was marked
-                            // Deleted.
+                            // A file marked Deleted that exists again, changed or not, is added back
+                            // to the date, type, size and count totals, which were taken out when
+                            // it was marked Deleted.
                             if (this.Files[j].UpdateStatus == Model.UpdateStatus.Deleted)
                             {//削除サインの消去
                                 this.AddFileCountByDate(this.Files[j]);
@@ -439,6 +439,17 @@ namespace FolderExplorer
                                 AddFileTypeCountAndSize(Path.GetExtension(this.Files[j].FileName), 1, file.Length);
                                 sizeDifference += file.Length;
                             }
+                            // The new values are taken in, the size only where the totals above
+                            // took it, and the date lists move with them.
+                            this.RemoveFileCountByDate(this.Files[j]);
+                            this.Files[j].Date = DateTime.Now;
+                            if (this.Files[j].UpdateStatus == Model.UpdateStatus.Deleted || updatestatus.HasFlag(Model.FileUpdatedElement.Size))
+                                this.Files[j].FileSize = file.Length;
+                            this.Files[j].Attributes = file.Attributes;
+                            this.Files[j].CreationTime = file.CreationTime;
+                            this.Files[j].LastAccessTime = file.LastAccessTime;
+                            this.Files[j].LastWriteTime = file.LastWriteTime;
+                            this.AddFileCountByDate(this.Files[j]);
 
                             //ハッシュ値が空の場合は差異検出しない
                             if (this.Parameter.HashArgorithm != Model.HashMethod.NA && !string.IsNullOrWhiteSpace(this.Files[j].HashValue))
@@ -448,10 +459,12 @@ namespace FolderExplorer
                                     // The hash is formatted the same way as at the first scan
                                     // (lower case hex, no dashes) so the strings can be compared
                                     // directly.
-                                    if (BitConverter.ToString(algorithm.ComputeHash(fileHash)).ToLower().Replace("-", "") != this.Files[j].HashValue)
+                                    var hash = BitConverter.ToString(algorithm.ComputeHash(fileHash)).ToLower().Replace("-", "");
+                                    if (hash != this.Files[j].HashValue)
                                     {//ハッシュ値差異
                                         updated |= Model.UpdateStatus.Updated;
                                         updatestatus |= Model.FileUpdatedElement.Hash;
+                                        this.Files[j].HashValue = hash;
                                     }
                                 }
                             }

@@ -878,6 +878,11 @@ namespace FolderExplorer
                 this.LoadOptions();
 
             }
+            else
+            {
+                // The dialog edited this.Options in place, so Cancel reads the options file again.
+                this.LoadOptions();
+            }
         }
 
         private void FileAndFolderPropertyDialog(Control control)

@@ -124,9 +124,9 @@ namespace FolderExplorer
             {
                 folder.UpdateStatus = UpdateStatus.Updated;
                 folder.Date = DateTime.Now;
-                folder.Parent = null;
                 folder.FolderFullName = dinfo.FullName;
-                folder.FolderName = dinfo.FullName;
+                // Only a root shows its full path as its name; a subfolder keeps its parent.
+                folder.FolderName = folder.Parent == null ? dinfo.FullName : dinfo.Name;
                 folder.Attributes = dinfo.Attributes;
                 folder.CreationTime = dinfo.CreationTime;
                 folder.LastAccessTime = dinfo.LastAccessTime;
@@ -270,6 +270,7 @@ namespace FolderExplorer
                                 childNode = new FolderNode(null);
                                 childNode.Parameter = Parameter;
                                 childNode.Parent = node;
+                                childNode.UpdateStatus = UpdateStatus.Added;
                                 childNode.Date = DateTime.Now;
                                 childNode.FolderFullName = folder.FullName;
                                 childNode.FolderName = folder.Name;
