@@ -174,9 +174,9 @@ namespace System.Windows.Controls.Extension
         /// <param name="sheetname"></param>
         public static void ExportToExcelFile(this DataGrid grid, string filename, string sheetname, bool IsAll = true)
         {
-            // Works through the clipboard: the grid's tab-separated copy is read back, so whatever the
-            // clipboard held is replaced. The grid stays in IncludeHeader mode afterwards, and the
-            // first row written is the header.
+            // Works through the clipboard: the grid's tab-separated copy is read back, so whatever
+            // the clipboard held is replaced. The grid stays in IncludeHeader mode afterwards, and
+            // the first row written is the header.
             grid.ClipboardCopyMode = DataGridClipboardCopyMode.IncludeHeader;
 
             if (IsAll) grid.SelectAll();
