@@ -874,15 +874,10 @@ namespace FolderExplorer
                 // オプションを保存
                 this.SaveOptions();
 
-                // 保存したオプションを再度読み込む
-                this.LoadOptions();
-
             }
-            else
-            {
-                // The dialog edited this.Options in place, so Cancel reads the options file again.
-                this.LoadOptions();
-            }
+            // 保存したオプションを再度読み込む
+            // The dialog edits this.Options in place, so Cancel reads the options file again too.
+            this.LoadOptions();
         }
 
         private void FileAndFolderPropertyDialog(Control control)
