@@ -134,7 +134,7 @@ namespace FolderExplorer
             }
             folder.Parameter = Parameter;
 
-            await folder.UpdateFiles(true);
+            folder.UpdateStatus |= await folder.UpdateFiles(true);
             CallsktackCount = 0;
             await ExplorerFolderMainAsync(folder, true);
             return folder;
@@ -280,6 +280,7 @@ namespace FolderExplorer
                                 childNode.CreationTime = folder.CreationTime;
                                 await childNode.UpdateFiles(fDiffCheck);
                                 Interlocked.Increment(ref _TotalFolderCount);
+                                node.AddFolderFolderCount(1);
                                 Interlocked.Add(ref _TotalFolderSize, childNode.SizeInFolder);
                                 Interlocked.Add(ref _TotalFileCount, childNode.Files.Count);
                                 Interlocked.Add(ref _TotalErrorFileCount, childNode.ErrorFileCount);
@@ -409,8 +410,8 @@ namespace FolderExplorer
             if (fDiffCheck == false)
             {
                 // Counts every entry the enumeration returned at this level, including ones
-                // skipped by the attribute filter; only a first scan adds, so a rescan does not
-                // double count.
+                // skipped by the attribute filter; a rescan counts only the folders it finds new,
+                // where it creates them.
                 node.AddFolderFolderCount(d.Count());
             }
 
