@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Extension;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows.Controls.Extension;
 using FolderExplorer.Model;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace FolderExplorer.Tests
@@ -78,6 +80,10 @@ namespace FolderExplorer.Tests
                 Assert.Equal(SearchFileType.Hidden, loaded.SearchFileType);
                 Assert.Equal(CompareElement.Size, loaded.CompareElements);
                 Assert.Equal(HashMethod.SHA256, loaded.HashArgorithm);
+
+                // A type from outside the program named in the file is not created.
+                File.WriteAllText(file, "{\"$type\": \"System.Text.StringBuilder, System.Private.CoreLib\"}", Encoding.Unicode);
+                Assert.Throws<JsonSerializationException>(() => ObjectExtension.Load(file));
             }
             finally
             {

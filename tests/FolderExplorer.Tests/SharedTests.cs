@@ -16,6 +16,7 @@ namespace FolderExplorer.Tests
         {
             public string Name { get; set; }
             public long Size { get; set; }
+            public DateTimeOffset Seen { get; set; }
         }
 
         [Fact]
@@ -29,6 +30,7 @@ namespace FolderExplorer.Tests
                     var ws = wb.Worksheets.Add("Files");
                     ws.Cell(1, 1).Value = "Name";
                     ws.Cell(1, 2).Value = "Size";
+                    ws.Cell(1, 3).Value = "Seen";
                     ws.Cell(2, 1).Value = "a, b.txt";
                     ws.Cell(2, 2).Value = 42;
                     wb.SaveAs(file);
@@ -37,9 +39,11 @@ namespace FolderExplorer.Tests
                 {
                     new MemberPair { Source = "Name", Destination = "Name" },
                     new MemberPair { Source = "Size", Destination = "Size" },
+                    new MemberPair { Source = "Seen", Destination = "Seen" },
                 };
+                // The row's empty date cell leaves its date at the default.
                 var rows = new object().ImportFromExcelFile<Row>(file, null, pairs);
-                Assert.Equal(("a, b.txt", 42L), (rows.Single().Name, rows.Single().Size));
+                Assert.Equal(("a, b.txt", 42L, default(DateTimeOffset)), (rows.Single().Name, rows.Single().Size, rows.Single().Seen));
             }
             finally
             {

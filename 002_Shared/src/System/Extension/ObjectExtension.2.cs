@@ -85,7 +85,10 @@ namespace System.Extension
                     result = deserializer.ReadObject(xr);
                 }
             }
-            catch { }
+            catch (Exception e)
+            {
+                throw e;
+            }
             return result;
         }
     }

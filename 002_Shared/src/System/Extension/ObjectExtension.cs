@@ -1,5 +1,6 @@
 using ClosedXML.Excel;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -17,6 +18,32 @@ namespace System.Extension
 
     public static partial class ObjectExtension
     {
+        /// <summary>
+        /// Binds only the types of this library and of the assemblies built on it, and generic
+        /// collections and arrays of them, so a file's type names cannot create any other type.
+        /// </summary>
+        private class OwnTypesBinder : DefaultSerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = base.BindToType(assemblyName, typeName);
+                if (!IsOwnType(type))
+                {
+                    throw new JsonSerializationException("Type not allowed: " + type.FullName);
+                }
+                return type;
+            }
+
+            private static bool IsOwnType(Type type)
+            {
+                if (type.IsArray) return IsOwnType(type.GetElementType());
+                if (type.IsGenericType) return type.GetGenericArguments().All(IsOwnType);
+                var own = typeof(ObjectExtension).Assembly;
+                return type.IsPrimitive || type == typeof(string) || type.Assembly == own
+                    || type.Assembly.GetReferencedAssemblies().Any(a => a.FullName == own.FullName);
+            }
+        }
+
         public static void SaveEx<T>(this T obj, string file)
         {
             JsonConvert.DefaultSettings = () => new JsonSerializerSettings
@@ -45,7 +72,8 @@ namespace System.Extension
         {
             JsonConvert.DefaultSettings = () => new JsonSerializerSettings
             {
-                TypeNameHandling = TypeNameHandling.All
+                TypeNameHandling = TypeNameHandling.All,
+                SerializationBinder = new OwnTypesBinder()
             };
             if (File.Exists(strobject))
             {
@@ -122,6 +150,8 @@ namespace System.Extension
                             if (property.PropertyType == typeof(DateTimeOffset) && value is string)
                             {
                                 var strdate = value as string;
+                                // An empty date cell leaves the property at its default.
+                                if (strdate.Length == 0) continue;
                                 if (strdate.ToUpper()[strdate.Length - 1] == 'J')
                                 {
                                     strdate = strdate.Substring(0, strdate.Length - 1);
