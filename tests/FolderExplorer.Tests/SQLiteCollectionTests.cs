@@ -76,6 +76,36 @@ namespace FolderExplorer.Tests
         }
 
         [Fact]
+        public void AddRangeReportsEachAddedItem()
+        {
+            using (var collection = Create())
+            {
+                NotifyCollectionChangedEventArgs args = null;
+                collection.CollectionChanged += (sender, e) => args = e;
+                collection.AddRange(new[] { "a", "b" }.Select(x => new Item { Name = x }));
+                Assert.Equal(new[] { "a", "b" }, args.NewItems.Cast<Item>().Select(x => x.Name));
+            }
+        }
+
+        [Fact]
+        public void ReopensAfterDisposeWhileAnotherTypeKeepsTheFile()
+        {
+            using (var other = new SQLiteCollection<Stamp>())
+            {
+                other.OpenDatabase(file);
+                using (var collection = Create())
+                {
+                    collection.Add(new Item { Name = "a" });
+                }
+                using (var collection = new SQLiteCollection<Item>())
+                {
+                    Assert.True(collection.OpenDatabase(file));
+                    Assert.Single(collection);
+                }
+            }
+        }
+
+        [Fact]
         public void EditedItemComesBackByPositionBeforeCommit()
         {
             using (var collection = Create())

@@ -1,6 +1,8 @@
 using System;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using Dapper;
 using Shared.Data;
 using Shared.Data.SQLite;
 using Xunit;
@@ -15,6 +17,16 @@ namespace FolderExplorer.Tests
 
         [Column(Name = "Time", DbType = "nvarchar(64)")]
         public DateTimeOffset Time { get; set; }
+    }
+
+    [Table(Name = "Note")]
+    public class Note
+    {
+        [Column(Name = "ID", DbType = "integer", IsPrimaryKey = true)]
+        public long ID { get; set; }
+
+        [Column(Name = "Text", DbType = "nvarchar(64)", CanBeNull = true)]
+        internal string Text { get; set; }
     }
 
     public class SQLiteHelperTests : IDisposable
@@ -57,6 +69,19 @@ namespace FolderExplorer.Tests
         public void SelectTakesAWhereCondition()
         {
             Assert.Equal(new[] { "a" }, helper.Select<Item>(" WHERE ID = 1").Select(x => x.Name));
+        }
+
+        [Fact]
+        public void InlineInsertWritesTheObjectsValuesAndNull()
+        {
+            using (var connection = new SQLiteConnection("Data Source=:memory:"))
+            {
+                connection.Open();
+                connection.Execute(SqlHelper.BuildCreateTableQuery(typeof(Note)));
+                connection.Execute(SqlHelper.BuildInsertQuery(typeof(Note), false, new Note { Text = "O'Neil" }));
+                connection.Execute(SqlHelper.BuildInsertQuery(typeof(Note), false, new Note()));
+                Assert.Equal(new[] { "O'Neil", null }, connection.Query<string>("SELECT Text FROM Note ORDER BY ID"));
+            }
         }
 
         [Fact]

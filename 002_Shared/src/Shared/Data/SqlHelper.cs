@@ -60,9 +60,9 @@ namespace Shared.Data
 
             foreach (MemberInfo memb in members.Where(f => f.MemberType == MemberTypes.Property))
             {
-                var attr1 = Attribute.GetCustomAttribute(type.GetProperty(memb.Name), typeof(ColumnAttribute)) as ColumnAttribute;
-                var attr2 = Attribute.GetCustomAttribute(type.GetProperty(memb.Name), typeof(DescriptionAttribute)) as DescriptionAttribute;
-                var attr3 = Attribute.GetCustomAttribute(type.GetProperty(memb.Name), typeof(IndexAttribute)) as IndexAttribute;
+                var attr1 = Attribute.GetCustomAttribute((PropertyInfo)memb, typeof(ColumnAttribute)) as ColumnAttribute;
+                var attr2 = Attribute.GetCustomAttribute((PropertyInfo)memb, typeof(DescriptionAttribute)) as DescriptionAttribute;
+                var attr3 = Attribute.GetCustomAttribute((PropertyInfo)memb, typeof(IndexAttribute)) as IndexAttribute;
 
                 // Properties carrying none of the three attributes are left out of the schema.
                 if (attr1 == null && attr2 == null && attr3 == null)
@@ -73,7 +73,7 @@ namespace Shared.Data
                     Column = attr1,
                     Index = attr3,
                     Description = attr2,
-                    Property = type.GetProperty(memb.Name),
+                    Property = (PropertyInfo)memb,
                 });
             }
 
@@ -112,7 +112,8 @@ namespace Shared.Data
 
 
         /// <summary>
-        /// The tablename argument is never read; the name always comes from the TableAttribute.
+        /// The table is named by the tablename argument when one is given, otherwise by the
+        /// TableAttribute.
         /// </summary>
         public static string BuildCreateTableQuery(Type type, string tablename = null)
         {
@@ -120,7 +121,7 @@ namespace Shared.Data
             TableSchema sch = GetSchema(type);
 
             bool flag = true;
-            strQuery.Append("CREATE TABLE " + sch.Table.Name + " (");
+            strQuery.Append("CREATE TABLE " + (tablename ?? sch.Table.Name) + " (");
             foreach (var p in sch.Columns)
             {
                 if (p == null) { continue; }
@@ -261,7 +262,7 @@ namespace Shared.Data
             else
             {
                 flag = true;
-                strQuery.Append(" (");
+                strQuery.Append(" VALUES (");
                 foreach (var p in sch.Columns)
                 {
 
@@ -278,9 +279,14 @@ namespace Shared.Data
                     else
                         flag = false;
 
-                    // Types containing int, long or boolean are written bare; all others are
-                    // quoted with single quotes doubled, so "O'Neil" becomes 'O''Neil'.
-                    if (type2.Contains("int") || type2.Contains("long") || type2.Contains("boolean"))
+                    // A null value is written as NULL. Types containing int, long or boolean are
+                    // written bare; all others are quoted with single quotes doubled, so "O'Neil"
+                    // becomes 'O''Neil'.
+                    if (p.Property.GetValue(obj) == null)
+                    {
+                        strQuery.Append("NULL");
+                    }
+                    else if (type2.Contains("int") || type2.Contains("long") || type2.Contains("boolean"))
                     {
                         strQuery.Append(string.Format("{0}", p.Property.GetValue(obj)));
                     }
@@ -346,7 +352,11 @@ namespace Shared.Data
                 }
                 else if (obj != null)
                 {
-                    if (type2.Contains("int") || type2.Contains("long") || type2.Contains("boolean"))
+                    if (p.Property.GetValue(obj) == null)
+                    {
+                        strQuery.Append(p.Column.Name + " = NULL");
+                    }
+                    else if (type2.Contains("int") || type2.Contains("long") || type2.Contains("boolean"))
                     {
                         strQuery.Append(string.Format("{0} = {1}", p.Column.Name, p.Property.GetValue(obj)));
                     }

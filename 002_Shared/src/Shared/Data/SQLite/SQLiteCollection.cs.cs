@@ -194,6 +194,8 @@ namespace Shared.Data.SQLite
                 // Looked up by FileName, so this must run only after OpenDatabase succeeded; the
                 // shared connection closes only when the last sharer disposes.
                 var item = ConnectionItem.ConnectionList.Find(n => n.FileName == FileName);
+                // The schema is taken off the shared entry, so T can be opened on the file again.
+                item.Schemas.Remove(TableSchema);
                 Interlocked.Decrement(ref item.Count);
                 if (item.Count == 0)
                 {
@@ -468,18 +470,19 @@ namespace Shared.Data.SQLite
                 }
             }
             var query = SqlHelper.BuildInsertQuery(typeof(T), false);
+            var list = items.ToList();
             // One transaction for the whole batch, so either all rows are inserted or, on an
             // exception, the transaction is disposed without committing.
             using (var transaction = Connection.BeginTransaction())
             {
-                foreach (var item in items)
+                foreach (var item in list)
                 {
                     Connection?.Execute(query, item, transaction);
                 }
                 transaction.Commit();
             }
             UpdateIndexToIdMap();
-            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, items));
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, list));
         }
         /// <summary>
         /// Only tells listeners to reset; no rows are deleted.

@@ -97,9 +97,11 @@ namespace Shared.Data.SQLite
 
         public void Reset()
         {
-            // Only the key is reset; current and next are unchanged, so Reset does not restart the
-            // walk.
-            this.index = 0;
+            // The first row is fetched again, as the constructor does, so the walk restarts.
+            var first = new SQLiteEnumurator<T>(collection);
+            this.index = first.index;
+            this.next = first.next;
+            this.current = null;
         }
 
         public object Current

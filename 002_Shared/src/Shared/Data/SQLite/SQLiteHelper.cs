@@ -276,19 +276,22 @@ namespace Shared.Data.SQLite
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void UpdateOrInsert<tc>(object obj, SQLiteTransaction transaction = null)
         {
-            // The existence check and the write are two separate statements with no lock around
-            // them. Two callers can both see no row and both insert.
-            var isExist = Select<tc>(obj).Any();
+            // The existence check and the write run under the update lock, so two callers cannot
+            // both see no row and both insert.
+            lock (lockUpdate)
+            {
+                var isExist = Select<tc>(obj).Any();
 
-            if (isExist)
-            {
-                // This is the overload that builds its WHERE clause from the primary key, so obj
-                // must carry its key values.
-                Update(obj, transaction);
-            }
-            else
-            {
-                Insert(obj, transaction);
+                if (isExist)
+                {
+                    // This is the overload that builds its WHERE clause from the primary key, so obj
+                    // must carry its key values.
+                    Update(obj, transaction);
+                }
+                else
+                {
+                    Insert(obj, transaction);
+                }
             }
         }
 
@@ -305,11 +308,11 @@ namespace Shared.Data.SQLite
             lock (lockInsert)
             {
                 // The SQL is built from the type of the first element only, so every item must be
-                // of that same type. An empty sequence makes First throw
-                // InvalidOperationException.
+                // of that same type. An empty sequence inserts nothing.
+                if (!objects.Any()) return;
                 var query = SqlHelper.BuildInsertQuery(objects.First().GetType(), false, null);
 
-                // objects may be enumerated up to three times here (First, Count, ToArray), so a
+                // objects may be enumerated up to four times here (Any, First, Count, ToArray), so a
                 // lazy sequence will run its source that many times.
                 if (objects.Count() == 1)
                 {
