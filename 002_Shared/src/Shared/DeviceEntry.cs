@@ -95,8 +95,8 @@ namespace Shared
                 string escapedId = deviceid?.Replace("\\", "\\\\").Replace("\"", "\\\"");
                 Query = new ObjectQuery("SELECT * FROM " + deviceclass + " Where DeviceID=\"" + escapedId + "\"");
             }
-            var WmiSet = new ManagementObjectSearcher(Wmi, Query);
-            var QueryCollection = WmiSet.Get();
+            using var WmiSet = new ManagementObjectSearcher(Wmi, Query);
+            using var QueryCollection = WmiSet.Get();
             // Keyboards are queried without a filter and matched here by exact DeviceID.
             if (deviceclass == "Win32_Keyboard")
             {

@@ -11,7 +11,7 @@ namespace Shared {
     /// ログ
     /// </summary>
     public static class Logging {
-        private static object objLock;
+        private static object objLock = new object();
 
         /// <summary>
         /// ログファイル名

@@ -231,10 +231,9 @@ namespace Shared.Control
             // separately further down.
             this.gridProperties.Children.Clear();
             MemberInfo[] pis = this.ItemSource.GetType().GetMembers(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            // The ItemSource type itself must carry a PropertyExtensionAttribute. First() throws
-            // InvalidOperationException when it does not, so the null check further down never
-            // sees a missing attribute.
-            attribute = this.ItemSource.GetType().GetCustomAttributes<PropertyExtensionAttribute>().First();
+            // The ItemSource type may carry a PropertyExtensionAttribute; without one the
+            // attribute is null and the class-level settings below are skipped.
+            attribute = this.ItemSource.GetType().GetCustomAttributes<PropertyExtensionAttribute>().FirstOrDefault();
 
             this.gridProperties.RowDefinitions.Clear();
 
@@ -253,8 +252,8 @@ namespace Shared.Control
                     string content;
                     string tooltip = null;
                     TextBlock textBlock;
-                    PropertyExtensionAttribute propertyAttribute = Attribute.GetCustomAttribute(this.ItemSource.GetType().GetProperty(pi.Name), typeof(PropertyExtensionAttribute)) as PropertyExtensionAttribute;
-                    DescriptionAttribute propertyDescription = Attribute.GetCustomAttribute(this.ItemSource.GetType().GetProperty(pi.Name), typeof(DescriptionAttribute)) as DescriptionAttribute;
+                    PropertyExtensionAttribute propertyAttribute = Attribute.GetCustomAttribute((PropertyInfo)pi, typeof(PropertyExtensionAttribute)) as PropertyExtensionAttribute;
+                    DescriptionAttribute propertyDescription = Attribute.GetCustomAttribute((PropertyInfo)pi, typeof(DescriptionAttribute)) as DescriptionAttribute;
                     // Properties without the attribute, or marked hidden, produce no row and
                     // consume no row index.
                     if (propertyAttribute != null && !propertyAttribute.IsHidden)
@@ -375,8 +374,8 @@ namespace Shared.Control
                             Type propertyType = ((PropertyInfo)pi).PropertyType;
 
                             // Dispatch is on the CLR type's short name, so "Int32" and "Int64"
-                            // share a case. Every Nullable<T> arrives as "Nullable`1", but the
-                            // initial value is read as double?.
+                            // share a case. Every Nullable<T> arrives as "Nullable`1", and its
+                            // initial value is shown as text whatever T is.
                             switch (propertyType.Name)
                             {
                                 case "Boolean":
@@ -387,7 +386,7 @@ namespace Shared.Control
                                         check.ToolTip = tooltip;
                                         // The current value is set before the binding is attached;
                                         // the binding then keeps the box and the property in step.
-                                        check.IsChecked = (bool?)this.ItemSource.GetType().GetProperty(pi.Name).GetValue(this.ItemSource);
+                                        check.IsChecked = (bool?)((PropertyInfo)pi).GetValue(this.ItemSource);
                                         Grid grid = this.BuildGridItem(textBlock, check, propertyAttribute);
                                         if (groupGrid != null)
                                         {
@@ -408,7 +407,7 @@ namespace Shared.Control
                                     {
                                         TextBox textBox = new TextBox();
                                         textBox.ToolTip = tooltip;
-                                        textBox.Text = (string)this.ItemSource.GetType().GetProperty(pi.Name).GetValue(this.ItemSource);
+                                        textBox.Text = (string)((PropertyInfo)pi).GetValue(this.ItemSource);
                                         Grid grid = this.BuildGridItem(textBlock, textBox,propertyAttribute);
                                         if (groupGrid != null)
                                         {
@@ -428,7 +427,7 @@ namespace Shared.Control
                                         TextBox textBox = new TextBox();
                                         textBox.PreviewTextInput += TextBox_PreviewDoubleTextInput;
                                         textBox.ToolTip = tooltip;
-                                        textBox.Text = ((double)this.ItemSource.GetType().GetProperty(pi.Name).GetValue(this.ItemSource)).ToString();
+                                        textBox.Text = ((double)((PropertyInfo)pi).GetValue(this.ItemSource)).ToString();
                                         Grid grid = this.BuildGridItem(textBlock, textBox,propertyAttribute);
                                         if (groupGrid != null)
                                         {
@@ -454,7 +453,7 @@ namespace Shared.Control
                                         textBox.ToolTip = tooltip;
                                         // Convert.ToInt64 reads both Int32 and Int64 values
                                         // without a cast exception before formatting.
-                                        textBox.Text = Convert.ToInt64(this.ItemSource.GetType().GetProperty(pi.Name).GetValue(this.ItemSource)).ToString();
+                                        textBox.Text = Convert.ToInt64(((PropertyInfo)pi).GetValue(this.ItemSource)).ToString();
                                         if(!double.IsNaN(propertyAttribute.ControlWidth))
                                         {
                                             textBox.Width = propertyAttribute.ControlWidth-7d;
@@ -476,10 +475,17 @@ namespace Shared.Control
                                 case "Point":
                                     {
                                         TextBox textBox = new TextBox();
-                                        Point point = (Point)this.ItemSource.GetType().GetProperty(pi.Name).GetValue(this.ItemSource);
+                                        Point point = (Point)((PropertyInfo)pi).GetValue(this.ItemSource);
                                         textBox.Text = string.Format("{0},{1}", point.X, point.Y);
                                         Grid grid = BuildGridItem(textBlock, textBox, propertyAttribute);
-                                        this.gridProperties.Children.Add(grid);
+                                        if (groupGrid != null)
+                                        {
+                                            groupGrid.Children.Add(grid);
+                                        }
+                                        else
+                                        {
+                                            this.gridProperties.Children.Add(grid);
+                                        }
                                         Grid.SetColumn(grid, 1);
                                         Grid.SetRow(grid, groupGrid == null ? rowIndex : rowLayoutIndex);
                                         textBox.SetBinding(TextBox.TextProperty, new Binding(pi.Name) { Source = this.ItemSource, Converter = this.pointToTextConverter});
@@ -488,7 +494,7 @@ namespace Shared.Control
                                 case "Nullable`1":
                                     {
                                         TextBox textBox = new TextBox();
-                                        textBox.Text = ((double?)this.ItemSource.GetType().GetProperty(pi.Name).GetValue(this.ItemSource)).ToString();
+                                        textBox.Text = Convert.ToString(((PropertyInfo)pi).GetValue(this.ItemSource));
                                         if (groupGrid != null)
                                         {
                                             groupGrid.Children.Add(textBox);
@@ -506,7 +512,7 @@ namespace Shared.Control
                                     {
                                         StackPanel sp = new StackPanel();
                                         sp.Orientation = System.Windows.Controls.Orientation.Vertical;
-                                        byte[] bytes = (byte[])this.ItemSource.GetType().GetProperty(pi.Name).GetValue(this.ItemSource);
+                                        byte[] bytes = (byte[])((PropertyInfo)pi).GetValue(this.ItemSource);
                                         if (bytes != null)
                                         {
                                             // The header text is replaced by the current byte
@@ -530,7 +536,7 @@ namespace Shared.Control
                                         StackPanel sp2 = new StackPanel();
                                         sp2.Orientation = Orientation.Horizontal;
                                         FlagContainer flag = new FlagContainer();
-                                        flag.Property = this.ItemSource.GetType().GetProperty(pi.Name);
+                                        flag.Property = (PropertyInfo)pi;
                                         flag.Container = this.ItemSource;
                                         uploadButton.Tag = flag;
                                         removeButton.Tag = flag;
@@ -595,7 +601,7 @@ namespace Shared.Control
                                                 // both unboxed as int. This requires the enum's
                                                 // underlying type to be int; another underlying type
                                                 // throws InvalidCastException.
-                                                if ((int)this.ItemSource.GetType().GetProperty(pi.Name).GetValue(this.ItemSource) == (int)value)
+                                                if ((int)((PropertyInfo)pi).GetValue(this.ItemSource) == (int)value)
                                                 {
                                                     radioButton.IsChecked = true;
                                                 }
@@ -638,7 +644,7 @@ namespace Shared.Control
                                                 // value. For a value of 5 (binary 101), the member 4
                                                 // is checked and the member 2 is not. A member equal
                                                 // to 0 is never checked.
-                                                if ((((int)this.ItemSource.GetType().GetProperty(pi.Name).GetValue(this.ItemSource)) & (int)value) > 0)
+                                                if ((((int)((PropertyInfo)pi).GetValue(this.ItemSource)) & (int)value) > 0)
                                                 {
                                                     checkBox.IsChecked = true;
                                                 }
@@ -671,11 +677,10 @@ namespace Shared.Control
                                         {
                                             // With IsGroup set on an enum property, the enum type
                                             // itself must carry an EnumExtensionAttribute, whose
-                                            // Name becomes the box header. Only the StackPanel is
-                                            // placed in it, so a WrapPanel layout shows nothing
-                                            // here.
+                                            // Name becomes the box header. The StackPanel or the
+                                            // WrapPanel, whichever the layout built, is placed in it.
                                             GroupBox groupBox1 = new GroupBox() { Header = propertyType.GetCustomAttribute<EnumExtensionAttribute>().Name };
-                                            groupBox1.Content = stackPanel;
+                                            groupBox1.Content = (Panel)stackPanel ?? wrapPanel;
                                             if (groupGrid != null)
                                             {
                                                 groupGrid.Children.Add(groupBox1);

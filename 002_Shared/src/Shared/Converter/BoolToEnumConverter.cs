@@ -29,14 +29,15 @@ namespace Shared.Converter
         }
 
         /// <summary>
-        /// Unchecking a box still returns the parameter's enum value, because value is never read.
+        /// Checking a box returns the parameter's enum value; unchecking it leaves the source as it
+        /// is, so the box checked in its place keeps its value.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             string enumString = parameter as string;
             if (enumString != null)
             {
-                return Enum.Parse(targetType, enumString);
+                return value is true ? Enum.Parse(targetType, enumString) : Binding.DoNothing;
             }
             return DependencyProperty.UnsetValue;
         }

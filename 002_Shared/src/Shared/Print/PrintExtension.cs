@@ -350,7 +350,7 @@ namespace Shared.Print
 								if (string.IsNullOrWhiteSpace(iform.PropertyName))
 								{
 									ImageFormat imgFormat = (ImageFormat)iform;
-									if (!string.IsNullOrWhiteSpace(imgFormat.FilePath) && File.Exists(imgFormat.FilePath))
+									if (!string.IsNullOrWhiteSpace(imgFormat.FilePath) && File.Exists(Directories.LocalConfigDirectory + @"\" + imgFormat.FilePath))
 									{
 										// The image is decoded through a MemoryStream that is
 										// closed right after creating the WriteableBitmap. This
@@ -384,7 +384,7 @@ namespace Shared.Print
 							oldpx = w;
 							oldpy = h;
 						}
-						else if (iform is QRCodeFormat)
+						else if (iform is QRCodeFormat && value != null)
 						{
 							string _s = value.ToString();
 							var writer = new ZXing.BarcodeWriter()
@@ -399,7 +399,7 @@ namespace Shared.Print
 									CharacterSet = "ISO-8859-1"
 								}
 							};
-							var bm = writer.Write(_s);
+							using var bm = writer.Write(_s);
 							Size sz = new Size(w, h);
 							dc.DrawImage(ConvertToImage(bm), new System.Windows.Rect(p, sz));
 							oldpx = w;
@@ -480,7 +480,7 @@ namespace Shared.Print
 							}
 							else
 							{
-								s = value.ToString();
+								s = Convert.ToString(value);
 							}
 
 							FormattedText ftext = null;
@@ -497,7 +497,7 @@ namespace Shared.Print
 										// Width is kept.
 										double nextsize = (lsize < 10) ? lsize + .5 : lsize + 1;
 										ftext = new FormattedText(s, System.Globalization.CultureInfo.CurrentCulture, System.Windows.FlowDirection.LeftToRight, new Typeface(txtFormat.FontName), nextsize, new System.Windows.Media.SolidColorBrush(txtFormat.FontColor), this.Dpi);
-										if (iform.Width != null && !(ftext.Width > iform.Width))
+										if (iform.Width != null && !string.IsNullOrWhiteSpace(s) && !(ftext.Width > w))
 										{
 											lsize = nextsize;
 											continue;

@@ -53,7 +53,7 @@ namespace System.Windows.Extension
             var txt = ExportPosition(window);
             if (string.IsNullOrWhiteSpace(file))
                 file = Shared.Directories.ExecutionFolder + @"\" + GetExecutionFileName() + ".pos";
-            StreamWriter w = new StreamWriter(file, false, Encoding.Unicode);
+            using StreamWriter w = new StreamWriter(file, false, Encoding.Unicode);
             w.Write(txt);
             w.Close();
             w.Dispose();

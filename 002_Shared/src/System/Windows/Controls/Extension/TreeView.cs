@@ -71,6 +71,8 @@ namespace System.Windows.Controls.Extension
                     TreeViewItem subContainer;
                     if (virtualItemsHolder != null)
                     {
+                        // A virtualized child has no container until it is brought into view.
+                        virtualItemsHolder.BringIntoView(i);
                         subContainer = (TreeViewItem)container.ItemContainerGenerator.ContainerFromIndex(i);
                     }
                     else

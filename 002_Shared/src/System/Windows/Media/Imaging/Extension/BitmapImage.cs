@@ -66,7 +66,7 @@ namespace System.Windows.Media.Imaging.Extension
             if (format == PictureFormat.JPG)
             {
                 bitmapdata.SetQuery("/app1/ifd/{ushort=271}", "Dalveria Corporation");
-                bitmapdata.SetQuery("/app1/ifd/{ushort=372}", "Clipboard Manager");
+                bitmapdata.SetQuery("/app1/ifd/{ushort=305}", "Clipboard Manager");
                 bitmapdata.SetQuery("/app1/ifd/{ushort=270}", WindowHelper.GetActiveWindowTitle());
                 bitmapdata.SetQuery("/app1/ifd/{ushort=36867}", DateTime.Now.ToString("yyyy:MM:dd HH:mm:ss"));
             }
