@@ -420,6 +420,36 @@ namespace FolderExplorer
                         // Only elements the search parameters select to compare count as a change;
                         // any other difference leaves the file marked as it was.
                         updatestatus &= (Model.FileUpdatedElement)this.Parameter.CompareElements;
+
+                        //ハッシュ値が空の場合は差異検出しない
+                        // The content is hashed whether or not another element differs, so a
+                        // change of content alone is found. A hash taken with another algorithm
+                        // is not compared, and a file that cannot be read keeps its stored hash.
+                        if (this.Parameter.CompareElements.HasFlag(Model.CompareElement.Hash) && this.Parameter.HashArgorithm != Model.HashMethod.NA
+                            && this.Files[j].HashArgorithm == this.Parameter.HashArgorithm && !string.IsNullOrWhiteSpace(this.Files[j].HashValue))
+                        {
+                            try
+                            {
+                                using (var fileHash = new FileStream(file.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                                {
+                                    // The hash is formatted the same way as at the first scan
+                                    // (lower case hex, no dashes) so the strings can be compared
+                                    // directly.
+                                    var hash = BitConverter.ToString(algorithm.ComputeHash(fileHash)).ToLower().Replace("-", "");
+                                    if (hash != this.Files[j].HashValue)
+                                    {//ハッシュ値差異
+                                        updated |= Model.UpdateStatus.Updated;
+                                        updatestatus |= Model.FileUpdatedElement.Hash;
+                                        this.Files[j].HashValue = hash;
+                                    }
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                Shared.Logging.WriteException(ex);
+                            }
+                        }
+
                         if (updatestatus != 0 || this.Files[j].UpdateStatus == Model.UpdateStatus.Deleted)
                         {
                             // A file marked Deleted that exists again, changed or not, is added back
@@ -451,24 +481,6 @@ namespace FolderExplorer
                             this.Files[j].LastWriteTime = file.LastWriteTime;
                             this.AddFileCountByDate(this.Files[j]);
 
-                            //ハッシュ値が空の場合は差異検出しない
-                            if (this.Parameter.HashArgorithm != Model.HashMethod.NA && !string.IsNullOrWhiteSpace(this.Files[j].HashValue))
-                            {
-                                using (var fileHash = new FileStream(file.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                                {
-                                    // The hash is formatted the same way as at the first scan
-                                    // (lower case hex, no dashes) so the strings can be compared
-                                    // directly.
-                                    var hash = BitConverter.ToString(algorithm.ComputeHash(fileHash)).ToLower().Replace("-", "");
-                                    if (hash != this.Files[j].HashValue)
-                                    {//ハッシュ値差異
-                                        updated |= Model.UpdateStatus.Updated;
-                                        updatestatus |= Model.FileUpdatedElement.Hash;
-                                        this.Files[j].HashValue = hash;
-                                    }
-                                }
-                            }
-
                             this.Files[j].UpdateStatus = Model.UpdateStatus.Updated;
                             this.Files[j].UpdatedElements = updatestatus;
                             updated |= Model.UpdateStatus.Updated;
@@ -496,6 +508,9 @@ namespace FolderExplorer
 
                 foreach (var item in itemlist.Values)
                 {
+                    // As at the first scan, only files with at least one attribute bit in
+                    // SearchFileType are recorded.
+                    if ((item.Attributes & (FileAttributes)this.Parameter.SearchFileType) == 0) continue;
                     var f = new FileItemModel();
 
                     //パス長オーバーチェック
@@ -520,6 +535,23 @@ namespace FolderExplorer
                     f.Date = DateTime.Now;
                     f.Folder = this;
                     f.UpdateStatus = Model.UpdateStatus.Added;
+                    // A new file is hashed as at the first scan, so a later rescan can compare its
+                    // content; one that cannot be read is kept without a hash.
+                    if (this.Parameter.HashArgorithm != Model.HashMethod.NA)
+                    {
+                        try
+                        {
+                            using (var fileHash = new FileStream(item.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                            {
+                                f.HashValue = BitConverter.ToString(algorithm.ComputeHash(fileHash)).ToLower().Replace("-", "");
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            Shared.Logging.WriteException(ex);
+                        }
+                    }
+                    f.HashArgorithm = this.Parameter.HashArgorithm;
                     if (this.FileFolderNameMapper == null || !this.Parameter.AnonymizeFileName)
                     {
                         f.FileName = item.Name;
@@ -535,6 +567,7 @@ namespace FolderExplorer
                     this.AddFileCountByDate(f);
                     this.AddFileTypeCountAndSize(item.Extension, 1, item.Length);
                     sizeDifference += item.Length;
+                    newFileCount += 1;
                     this.Files.Add(f);
                     updated |= Model.UpdateStatus.Added;
                 }
@@ -545,7 +578,7 @@ namespace FolderExplorer
                 this.AddFolderSize(sizeDifference);
                 // The added files are counted here in one step, not one by one inside the loop
                 // above.
-                this.AddFolderFileCount(itemlist.Count);
+                this.AddFolderFileCount(newFileCount);
                 RaisePropertyChanged(nameof(Files));
             }
             else
@@ -559,8 +592,8 @@ namespace FolderExplorer
                     if ((getfile.Attributes & (FileAttributes)this.Parameter.SearchFileType) != 0)
                     {
                         // Any failure for a single file, such as a file that cannot be opened for
-                        // hashing, drops only that file. Its totals are not changed, but the
-                        // folder is still marked Added.
+                        // hashing, drops only that file, which is recorded as an error file. Its
+                        // totals are not changed, but the folder is still marked Added.
                         try
                         {
                             var f = new FileItemModel();
@@ -617,6 +650,9 @@ namespace FolderExplorer
                         }
                         catch (Exception)
                         {
+                            this.AddErrorFile(new FileErrorItemModel() { FileName = getfile.FullName, Attributes = getfile.Attributes,
+                                CreationTime = getfile.CreationTime, LastAccessTime = getfile.LastAccessTime,
+                                LastWriteTime = getfile.LastWriteTime, FileSize = getfile.Length, Date = DateTime.Now });
                         }
                         updated |= Model.UpdateStatus.Added;
                     }

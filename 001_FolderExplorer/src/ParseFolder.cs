@@ -158,7 +158,8 @@ namespace FolderExplorer
 
         public bool IsRunning()
         {
-            if (threadPool.ThreadCount > 0)
+            // Pool tasks return at the scan's first await, so the calls still in progress count too.
+            if (threadPool.ThreadCount > 0 || Interlocked.Read(ref CallsktackCount) > 0)
             {
                 return true;
             }
@@ -201,8 +202,16 @@ namespace FolderExplorer
             {
                 ExplorerFolderAsync(folder.FolderFullName, folder, fDiffCheck).ConfigureAwait(false);
             });
-            parseTask.Start();
-            await parseTask;
+            // When the pool returns no task the root is scanned on this call instead.
+            if (parseTask != null)
+            {
+                parseTask.Start();
+                await parseTask;
+            }
+            else
+            {
+                await ExplorerFolderAsync(folder.FolderFullName, folder, fDiffCheck);
+            }
             await threadPool.WaitAll();
             // Pool tasks only start ExplorerFolderAsync and return at its first await, so WaitAll
             // can finish before the recursion does; this polls the counter instead.
@@ -278,7 +287,17 @@ namespace FolderExplorer
                                 childNode.LastAccessTime = folder.LastAccessTime;
                                 childNode.LastWriteTime = folder.LastWriteTime;
                                 childNode.CreationTime = folder.CreationTime;
-                                await childNode.UpdateFiles(fDiffCheck);
+                                // As in a first scan, a failure while loading a new child is
+                                // logged and that child is skipped.
+                                try
+                                {
+                                    await childNode.UpdateFiles(fDiffCheck);
+                                }
+                                catch (Exception ex)
+                                {
+                                    Logging.WriteException(ex);
+                                    continue;
+                                }
                                 Interlocked.Increment(ref _TotalFolderCount);
                                 node.AddFolderFolderCount(1);
                                 Interlocked.Add(ref _TotalFolderSize, childNode.SizeInFolder);
@@ -308,7 +327,17 @@ namespace FolderExplorer
                                 Interlocked.Add(ref _TotalFileCount, currentNode.Files.Count * -1);
                                 Interlocked.Add(ref _TotalErrorFileCount, currentNode.ErrorFileCount * -1);
 
-                                UpdateStatus us = await currentNode.UpdateFiles(fDiffCheck);
+                                // A failure while reloading is logged, and the node keeps what was
+                                // loaded before it.
+                                UpdateStatus us = UpdateStatus.Same;
+                                try
+                                {
+                                    us = await currentNode.UpdateFiles(fDiffCheck);
+                                }
+                                catch (Exception ex)
+                                {
+                                    Logging.WriteException(ex);
+                                }
                                 // OR-ed in so any status already set on the node is kept along
                                 // with what the file reload reports.
                                 currentNode.UpdateStatus |= us;
@@ -392,10 +421,15 @@ namespace FolderExplorer
                 var parseTask = threadPool.RunTask(() =>
                 {
                     ExplorerFolderAsync(item.Key, item.Value, fDiffCheck).ConfigureAwait(false);
+                    // The child has counted itself by now, so the count held for it is given back.
+                    Interlocked.Decrement(ref CallsktackCount);
                 });
                 // When the pool returns no task the child is scanned inline on this call instead.
                 if (parseTask != null)
                 {
+                    // Counted for the child before it is queued, so the main loop cannot see zero
+                    // while the child waits to start.
+                    Interlocked.Increment(ref CallsktackCount);
                     parseTask.Start();
                 }
                 else
@@ -404,9 +438,6 @@ namespace FolderExplorer
                 }
             }
 
-            // Decremented before AddFolderFolderCount, so the main loop may see zero while this
-            // count is still being added.
-            Interlocked.Decrement(ref CallsktackCount);
             if (fDiffCheck == false)
             {
                 // Counts every entry the enumeration returned at this level, including ones
@@ -414,6 +445,9 @@ namespace FolderExplorer
                 // where it creates them.
                 node.AddFolderFolderCount(d.Count());
             }
+            // Decremented after AddFolderFolderCount, so the main loop sees zero only once this
+            // count is added.
+            Interlocked.Decrement(ref CallsktackCount);
 
             return;
         }

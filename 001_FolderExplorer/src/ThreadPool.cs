@@ -62,7 +62,7 @@ namespace FolderExplorer
                                 // Frees the reserved count once the task finishes, whether it
                                 // succeeded or failed.
                                 System.Threading.Interlocked.Decrement(ref threadcount);
-                                RaisePropertyChanged(nameof(MaxThreadCount));
+                                RaisePropertyChanged(nameof(ThreadCount));
                             });
 
                             return tasks[i];
