@@ -89,10 +89,11 @@ namespace FolderExplorer
             // Lookups are case-insensitive: ".TXT" finds ".txt". A null extension throws here.
             var _extension = extension.ToLower();
 
-            LoadList();
-
             lock (lockObject)
             {
+                // Filled under the lock, so two first callers cannot both fill the list.
+                LoadList();
+
                 if (AppNameList.ContainsKey(_extension)) return AppNameList[_extension];
 
                 var d = GetDescription(extension);
@@ -154,18 +155,23 @@ namespace FolderExplorer
                         if (openWithKeys != null)
                         {
                             string[] valueNames = openWithKeys.GetValueNames();
-                            // An OpenWithProgids key with no values returns an empty string at
-                            // once and skips the "file" fallbacks below.
-                            if (valueNames == null || valueNames.Length <= 0) return ("");
-
-                            foreach (string valueName in valueNames)
+                            // An OpenWithProgids key with no values leaves regKey to the subkey
+                            // scan and the "file" fallbacks below.
+                            if (valueNames != null && valueNames.Length > 0)
                             {
-                                // When OpenWithProgids exists, this loop overwrites regKey, so its
-                                // result replaces whatever the subkey scan found.
-                                regKey = ReadDefaultValue(valueName);
+                                foreach (string valueName in valueNames)
+                                {
+                                    // A description found here replaces whatever the subkey scan
+                                    // found; a value without one leaves it as it is.
+                                    var description = ReadDefaultValue(valueName);
 
-                                // 最初に見つかった説明をregKeyに代入
-                                if (!string.IsNullOrEmpty(regKey)) break;
+                                    // 最初に見つかった説明をregKeyに代入
+                                    if (!string.IsNullOrEmpty(description))
+                                    {
+                                        regKey = description;
+                                        break;
+                                    }
+                                }
                             }
                         }
                     }

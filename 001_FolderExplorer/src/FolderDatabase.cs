@@ -157,12 +157,15 @@ namespace FolderExplorer
         }
 
         /// <summary>
-        /// Replaces all collections and resets every index to 1. With fReset the file is deleted
+        /// Closes and replaces all collections and resets every index to 1. With fReset the file is deleted
         /// and rebuilt with empty tables and a version row. Without it, the file is accepted only
         /// when all eight tables exist and the stored version matches the running application.
         /// </summary>
         private bool OpenDatabase(bool fReset)
         {
+            // Collections from an earlier open or save are closed first, so their connections do
+            // not keep the file locked or refuse the new collections.
+            Close();
             FileCollection = new SQLiteCollection<FileItemModel>();
             ErrorFileCollection = new SQLiteCollection<FileErrorItemModel>();
             FolderCollection = new SQLiteCollection<FolderItemModel>();
@@ -484,7 +487,10 @@ namespace FolderExplorer
             }
 
             // FullName
-            sortFolder.Values[0].FolderFullName = sortFolder.Values[0].FolderName;
+            if (sortFolder.Count > 0)
+            {
+                sortFolder.Values[0].FolderFullName = sortFolder.Values[0].FolderName;
+            }
 
             // FolderChild
             pageno = 0;

@@ -728,8 +728,18 @@ namespace FolderExplorer
             if (this.IsSearchRegex)
             {
                 // Matching ignores case in both modes. The regex is built on the UI thread before
-                // the task is created.
-                this.SearchRegex = new Regex(key, RegexOptions.Compiled | RegexOptions.IgnoreCase);
+                // the task is created; an invalid pattern is reported and its empty tab taken back.
+                try
+                {
+                    this.SearchRegex = new Regex(key, RegexOptions.Compiled | RegexOptions.IgnoreCase);
+                }
+                catch (ArgumentException ex)
+                {
+                    this.listSearchResult.Remove(result);
+                    this.ResetStatusTab();
+                    MessageBox.Show(ex.Message, Properties.Resources.MessageErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
                 // The task is created cold and started explicitly below, after the start message
                 // is logged.
                 task = new Task(() => SearchFolderMain(this.RootFolderNode, this.SearchRegex, result));
@@ -1310,7 +1320,7 @@ namespace FolderExplorer
                         menu.Items.Add(this.BuildMenu(@"pack://application:,,,/Resources/Icons/element_copy.ico", Properties.Resources.MenuCopyFullPath, control, controltype, (int)FolderTreeMenu.CopyFullPath));
                         menu.Items.Add(this.BuildMenu(@"pack://application:,,,/Resources/Icons/element_copy.ico", Properties.Resources.MenuCopyFile, control, controltype, (int)FolderTreeMenu.CopyFileToClipboard));
                         menu.Items.Add(new Separator());
-                        menu.Items.Add(this.BuildMenu(@"pack://application:,,,/Resources/Icons/list_style_bullets.ico", Properties.Resources.MenuProperty, control, controltype, (int)FileListMenu.Property));
+                        menu.Items.Add(this.BuildMenu(@"pack://application:,,,/Resources/Icons/list_style_bullets.ico", Properties.Resources.MenuProperty, control, controltype, (int)FolderTreeMenu.Property));
                     }
 
                     break;
@@ -1907,22 +1917,30 @@ namespace FolderExplorer
                                     {
                                         // Files are deleted before folders, and neither goes to
                                         // the Recycle Bin.
-                                        foreach(var x in fileNameCollection)
+                                        try
                                         {
-                                            if (File.Exists(x))
+                                            foreach(var x in fileNameCollection)
                                             {
-                                                File.Delete(x);
+                                                if (File.Exists(x))
+                                                {
+                                                    File.Delete(x);
+                                                }
+                                            }
+                                            foreach (var x in fileNameCollection)
+                                            {
+                                                if (System.IO.Directory.Exists(x))
+                                                {
+                                                    // Directory.Delete without the recursive flag
+                                                    // removes only empty folders and throws
+                                                    // IOException for one that still has contents,
+                                                    // which is reported below.
+                                                    System.IO.Directory.Delete(x);
+                                                }
                                             }
                                         }
-                                        foreach (var x in fileNameCollection)
+                                        catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
                                         {
-                                            if (System.IO.Directory.Exists(x))
-                                            {
-                                                // Directory.Delete without the recursive flag
-                                                // removes only empty folders and throws IOException
-                                                // for one that still has contents.
-                                                System.IO.Directory.Delete(x);
-                                            }
+                                            MessageBox.Show(ex.Message, Properties.Resources.MessageErrorTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                                         }
                                     }
                                     break;

@@ -173,12 +173,12 @@ namespace FolderExplorer.Model
             }
         }
         /// <summary>
-        /// A new instance starts with MD5, but Reset sets NA instead.
+        /// A new instance starts with MD5, and Reset sets MD5 again.
         /// </summary>
         private HashMethod _Hash = HashMethod.MD5;
 
         /// <summary>
-        /// Restores the defaults set by the field initializers, except the hash algorithm.
+        /// Restores the defaults set by the field initializers.
         /// </summary>
         public override void Reset()
         {
@@ -215,7 +215,7 @@ namespace FolderExplorer.Model
                                  | CompareElement.Size
                                  | CompareElement.Hash;
 
-            this.HashArgorithm = HashMethod.NA;
+            this.HashArgorithm = HashMethod.MD5;
         }
     }
 }
