@@ -157,9 +157,9 @@ namespace FolderExplorer
         }
 
         /// <summary>
-        /// Closes and replaces all collections and resets every index to 1. With fReset the file is deleted
-        /// and rebuilt with empty tables and a version row. Without it, the file is accepted only
-        /// when all eight tables exist and the stored version matches the running application.
+        /// Closes and replaces all collections and resets every index to 1. With fReset the file is
+        /// deleted and rebuilt with empty tables and a version row. Without it, the file is accepted
+        /// only when all eight tables exist and the stored version matches the running application.
         /// </summary>
         private bool OpenDatabase(bool fReset)
         {

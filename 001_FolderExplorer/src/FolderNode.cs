@@ -430,18 +430,14 @@ namespace FolderExplorer
                         {
                             try
                             {
-                                using (var fileHash = new FileStream(file.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                                {
-                                    // The hash is formatted the same way as at the first scan
-                                    // (lower case hex, no dashes) so the strings can be compared
-                                    // directly.
-                                    var hash = BitConverter.ToString(algorithm.ComputeHash(fileHash)).ToLower().Replace("-", "");
-                                    if (hash != this.Files[j].HashValue)
-                                    {//ハッシュ値差異
-                                        updated |= Model.UpdateStatus.Updated;
-                                        updatestatus |= Model.FileUpdatedElement.Hash;
-                                        this.Files[j].HashValue = hash;
-                                    }
+                                // The hash is formatted the same way as at the first scan, so the
+                                // strings can be compared directly.
+                                var hash = ComputeHashValue(file.FullName, algorithm);
+                                if (hash != this.Files[j].HashValue)
+                                {//ハッシュ値差異
+                                    updated |= Model.UpdateStatus.Updated;
+                                    updatestatus |= Model.FileUpdatedElement.Hash;
+                                    this.Files[j].HashValue = hash;
                                 }
                             }
                             catch (Exception ex)
@@ -541,10 +537,7 @@ namespace FolderExplorer
                     {
                         try
                         {
-                            using (var fileHash = new FileStream(item.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                            {
-                                f.HashValue = BitConverter.ToString(algorithm.ComputeHash(fileHash)).ToLower().Replace("-", "");
-                            }
+                            f.HashValue = ComputeHashValue(item.FullName, algorithm);
                         }
                         catch (Exception ex)
                         {
@@ -615,14 +608,7 @@ namespace FolderExplorer
                             //Hashアルゴリズムの選択
                             if (this.Parameter.HashArgorithm != Model.HashMethod.NA)
                             {//ファイルフルネームで開くようにすることで、全ファイルを除く拡張長パス対応
-                                // FileShare.ReadWrite lets files that other processes have open
-                                // for writing still be read for hashing.
-                                using (var fileHash = new FileStream(getfile.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-                                {
-                                    //ハッシュ値算出　※SHA256CryptoServiceProvider ComputeHashは16進数小文字
-                                    byte[] hash = algorithm.ComputeHash(fileHash);
-                                    f.HashValue = BitConverter.ToString(hash).ToLower().Replace("-", "");
-                                }
+                                f.HashValue = ComputeHashValue(getfile.FullName, algorithm);
                             }
                             f.HashArgorithm = this.Parameter.HashArgorithm;
 
@@ -671,6 +657,20 @@ namespace FolderExplorer
                 algorithm.Dispose();
             }
             return (updated);
+        }
+
+        /// <summary>
+        /// Hashes a file's content as lower case hex with no dashes, the form kept in HashValue.
+        /// </summary>
+        private static string ComputeHashValue(string fullName, HashAlgorithm algorithm)
+        {
+            // FileShare.ReadWrite lets files that other processes have open for writing still be
+            // read for hashing.
+            using (var fileHash = new FileStream(fullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            {
+                //ハッシュ値算出　※SHA256CryptoServiceProvider ComputeHashは16進数小文字
+                return BitConverter.ToString(algorithm.ComputeHash(fileHash)).ToLower().Replace("-", "");
+            }
         }
 
         public static void NumberingIDs(FolderNode node, ref long folderid, ref long fileid, ref long errorfileid, ref long creationid, ref long lastaccessid, ref long lastwriteid, ref long filetypeid)

@@ -282,17 +282,18 @@ namespace Shared.Data
                     // A null value is written as NULL. Types containing int, long or boolean are
                     // written bare; all others are quoted with single quotes doubled, so "O'Neil"
                     // becomes 'O''Neil'.
-                    if (p.Property.GetValue(obj) == null)
+                    var value = p.Property.GetValue(obj);
+                    if (value == null)
                     {
                         strQuery.Append("NULL");
                     }
                     else if (type2.Contains("int") || type2.Contains("long") || type2.Contains("boolean"))
                     {
-                        strQuery.Append(string.Format("{0}", p.Property.GetValue(obj)));
+                        strQuery.Append(string.Format("{0}", value));
                     }
                     else
                     {
-                        strQuery.Append(string.Format("'{0}'", Convert.ToString(p.Property.GetValue(obj)).Replace("'", "''")));
+                        strQuery.Append(string.Format("'{0}'", Convert.ToString(value).Replace("'", "''")));
                     }
                 }
                 strQuery.Append(")");
@@ -352,17 +353,18 @@ namespace Shared.Data
                 }
                 else if (obj != null)
                 {
-                    if (p.Property.GetValue(obj) == null)
+                    var value = p.Property.GetValue(obj);
+                    if (value == null)
                     {
                         strQuery.Append(p.Column.Name + " = NULL");
                     }
                     else if (type2.Contains("int") || type2.Contains("long") || type2.Contains("boolean"))
                     {
-                        strQuery.Append(string.Format("{0} = {1}", p.Column.Name, p.Property.GetValue(obj)));
+                        strQuery.Append(string.Format("{0} = {1}", p.Column.Name, value));
                     }
                     else
                     {
-                        strQuery.Append(string.Format("{0} = '{1}'", p.Column.Name, Convert.ToString(p.Property.GetValue(obj)).Replace("'", "''")));
+                        strQuery.Append(string.Format("{0} = '{1}'", p.Column.Name, Convert.ToString(value).Replace("'", "''")));
                     }
                 }
             }
