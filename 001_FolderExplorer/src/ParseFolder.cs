@@ -34,7 +34,7 @@ namespace FolderExplorer
         /// start of each Parse or Update.
         /// </summary>
         private ThreadPool threadPool;
-        private CancellationTokenSource cancellationToken;
+        private CancellationTokenSource cancellationTokenSource;
 
         public FolderNode Node { get; set; } = null;
         private long _TotalFolderCount = 0;
@@ -47,7 +47,7 @@ namespace FolderExplorer
         /// Number of ExplorerFolderAsync calls still in progress; the main loop polls it until zero
         /// because the started tasks are not awaited.
         /// </summary>
-        private long CallsktackCount = 0;
+        private long CallStackCount = 0;
         public long TotalFolderCount { get => _TotalFolderCount; set => _TotalFolderCount = value; }
         public long TotalFolderSize { get => _TotalFolderSize; set => _TotalFolderSize = value; }
         public long TotalFileCount { get => _TotalFileCount; set => _TotalFileCount = value; }
@@ -61,7 +61,7 @@ namespace FolderExplorer
             FileFolderNameMapper = new NameMapper();
             Parameter = new SearchParameter();
             threadPool = new ThreadPool(Parameter.ThreadCount);
-            cancellationToken = null;
+            cancellationTokenSource = null;
 
         }
 
@@ -94,13 +94,12 @@ namespace FolderExplorer
             folder.CreationTime = thisdir.CreationTime;
             folder.LastAccessTime = thisdir.LastAccessTime;
             folder.LastWriteTime = thisdir.LastWriteTime;
-            folder.Attributes = thisdir.Attributes;
             folder.Parameter = Parameter;
             // The root counts itself as one folder; children add their subfolder counts through
             // AddFolderFolderCount.
             folder.FolderFolderCount = 1;
             await folder.UpdateFiles(false);
-            CallsktackCount = 0;
+            CallStackCount = 0;
             ExplorerFolderMainAsync(folder, false);
             return folder;
         }
@@ -135,7 +134,7 @@ namespace FolderExplorer
             folder.Parameter = Parameter;
 
             folder.UpdateStatus |= await folder.UpdateFiles(true);
-            CallsktackCount = 0;
+            CallStackCount = 0;
             await ExplorerFolderMainAsync(folder, true);
             return folder;
         }
@@ -159,7 +158,7 @@ namespace FolderExplorer
         public bool IsRunning()
         {
             // Pool tasks return at the scan's first await, so the calls still in progress count too.
-            if (threadPool.ThreadCount > 0 || Interlocked.Read(ref CallsktackCount) > 0)
+            if (threadPool.ThreadCount > 0 || Interlocked.Read(ref CallStackCount) > 0)
             {
                 return true;
             }
@@ -169,7 +168,7 @@ namespace FolderExplorer
         public void Cancel()
         {
             // Throws if called before any scan has created the token source.
-            cancellationToken.Cancel();
+            cancellationTokenSource.Cancel();
         }
 
         /// <summary>
@@ -197,7 +196,7 @@ namespace FolderExplorer
             Interlocked.Add(ref _TotalFileCount, folder.Files.Count);
 
             // A new token source per run, so a cancel from an earlier run does not stop this one.
-            cancellationToken = new CancellationTokenSource();
+            cancellationTokenSource = new CancellationTokenSource();
             var parseTask = threadPool.RunTask(() =>
             {
                 ExplorerFolderAsync(folder.FolderFullName, folder, fDiffCheck).ConfigureAwait(false);
@@ -215,7 +214,7 @@ namespace FolderExplorer
             await threadPool.WaitAll();
             // Pool tasks only start ExplorerFolderAsync and return at its first await, so WaitAll
             // can finish before the recursion does; this polls the counter instead.
-            while (CallsktackCount > 0)
+            while (CallStackCount > 0)
             {
                 Thread.Sleep(10);
             }
@@ -235,9 +234,9 @@ namespace FolderExplorer
         private async Task ExplorerFolderAsync(string path, FolderNode node, bool fDiffCheck)
         {
 
-            // Returns before the counter increment, so a cancelled call leaves CallsktackCount
+            // Returns before the counter increment, so a cancelled call leaves CallStackCount
             // unchanged.
-            if (cancellationToken.IsCancellationRequested)
+            if (cancellationTokenSource.IsCancellationRequested)
             {
                 return;
             }
@@ -246,7 +245,7 @@ namespace FolderExplorer
             // level is done; a duplicate full path would throw on Add.
             SortedList<string, FolderNode> listFolders = new SortedList<string, FolderNode>();
 
-            Interlocked.Increment(ref CallsktackCount);
+            Interlocked.Increment(ref CallStackCount);
 
             var d = DirectoryUtil.EnumerateDirectoriesData(path, "*", System.IO.SearchOption.TopDirectoryOnly);
 
@@ -256,7 +255,7 @@ namespace FolderExplorer
                 {
                     FolderNode childNode = null;
 
-                    if (cancellationToken.IsCancellationRequested)
+                    if (cancellationTokenSource.IsCancellationRequested)
                     {
                         break;
                     }
@@ -358,7 +357,7 @@ namespace FolderExplorer
                 foreach (var folder in d)
                 {
 
-                    if (cancellationToken.IsCancellationRequested)
+                    if (cancellationTokenSource.IsCancellationRequested)
                     {
                         break;
                     }
@@ -422,14 +421,14 @@ namespace FolderExplorer
                 {
                     ExplorerFolderAsync(item.Key, item.Value, fDiffCheck).ConfigureAwait(false);
                     // The child has counted itself by now, so the count held for it is given back.
-                    Interlocked.Decrement(ref CallsktackCount);
+                    Interlocked.Decrement(ref CallStackCount);
                 });
                 // When the pool returns no task the child is scanned inline on this call instead.
                 if (parseTask != null)
                 {
                     // Counted for the child before it is queued, so the main loop cannot see zero
                     // while the child waits to start.
-                    Interlocked.Increment(ref CallsktackCount);
+                    Interlocked.Increment(ref CallStackCount);
                     parseTask.Start();
                 }
                 else
@@ -447,7 +446,7 @@ namespace FolderExplorer
             }
             // Decremented after AddFolderFolderCount, so the main loop sees zero only once this
             // count is added.
-            Interlocked.Decrement(ref CallsktackCount);
+            Interlocked.Decrement(ref CallStackCount);
 
             return;
         }
