@@ -37,15 +37,14 @@ namespace FolderExplorer
 
                 // カルチャ情報を取得する。
                 var cultureInfo = System.Threading.Thread.CurrentThread.CurrentCulture;
-                var resouersExtensionListName = "FolderExplorer.Resources.ExtensionList.csv";
-                var resouersExtensionLocalizeListName = "FolderExplorer.Resources.ExtensionList-" + cultureInfo.ToString().ToLower() + ".csv";
+                var resourceExtensionListName = "FolderExplorer.Resources.ExtensionList.csv";
+                var resourceExtensionLocalizeListName = "FolderExplorer.Resources.ExtensionList-" + cultureInfo.ToString().ToLower() + ".csv";
 
                 // リソースストリームを開く
-                var _names1 = myAssembly.GetManifestResourceNames();
                 // The culture-specific list is tried first, e.g. "ExtensionList-ja-jp.csv" for
                 // ja-JP. The neutral list is used when that resource is absent.
-                manifestResourceStream = myAssembly.GetManifestResourceStream(resouersExtensionLocalizeListName);
-                if (manifestResourceStream == null) manifestResourceStream = myAssembly.GetManifestResourceStream(resouersExtensionListName);
+                manifestResourceStream = myAssembly.GetManifestResourceStream(resourceExtensionLocalizeListName);
+                if (manifestResourceStream == null) manifestResourceStream = myAssembly.GetManifestResourceStream(resourceExtensionListName);
 
                 using (var sr = new StreamReader(manifestResourceStream))
                 {
