@@ -131,15 +131,15 @@ namespace FolderExplorer
             {
                 // Handlers are copied to locals so a handler removed on another thread between the
                 // null check and the call does not cause a null reference.
-                var sender = StatusEvent;
-                var sender2 = StartedEvent;
-                var sender3 = CompletedEvent;
+                var statusEvent = StatusEvent;
+                var startedEvent = StartedEvent;
+                var completedEvent = CompletedEvent;
                 Progress = 0;
                 TotalCount = 0;
-                if (sender != null) sender(this, new FolderEventArgs(Resources.LogStartParseDatafile));
-                if (sender2 != null) sender2(this, new FolderEventArgs());
+                if (statusEvent != null) statusEvent(this, new FolderEventArgs(Resources.LogStartParseDatafile));
+                if (startedEvent != null) startedEvent(this, new FolderEventArgs());
                 var fRet = ParseData(node);
-                if (sender3 != null) sender3(this, new FolderEventArgs());
+                if (completedEvent != null) completedEvent(this, new FolderEventArgs());
                 return fRet;
             }
             return false;
@@ -252,8 +252,8 @@ namespace FolderExplorer
                 var version = GlobalCollection.Where(x => x.Element == Version).First().Value;
                 if(version != Directories.ApplicationVersion)
                 {
-                    var sender = StatusEvent;
-                    if (sender != null) sender(this, new FolderEventArgs(string.Format(Resources.LogDataFileVersionDoesNotMatch, version, Directories.ApplicationVersion)));
+                    var statusEvent = StatusEvent;
+                    if (statusEvent != null) statusEvent(this, new FolderEventArgs(string.Format(Resources.LogDataFileVersionDoesNotMatch, version, Directories.ApplicationVersion)));
                     return false;
                 }
 
@@ -269,9 +269,9 @@ namespace FolderExplorer
         /// </summary>
         private void SaveNode(ThreadSafeObservableCollection<FolderNode> nodes)
         {
-            var sender = StatusEvent;
-            var sender2 = StartedEvent;
-            var sender3 = CompletedEvent;
+            var statusEvent = StatusEvent;
+            var startedEvent = StartedEvent;
+            var completedEvent = CompletedEvent;
 
             var folders = new List<FolderItemModel>();
             var files = new List<FileItemModel>();
@@ -284,8 +284,8 @@ namespace FolderExplorer
             ProgressCount = 0;
             TotalCount = 0;
             issaving = true;
-            if (sender2 != null) sender2(this, new FolderEventArgs());
-            if (sender != null) sender(this, new FolderEventArgs(Resources.LogSaveToFile));
+            if (startedEvent != null) startedEvent(this, new FolderEventArgs());
+            if (statusEvent != null) statusEvent(this, new FolderEventArgs(Resources.LogSaveToFile));
 
             foreach (var value in nodes)
             {
@@ -340,8 +340,8 @@ namespace FolderExplorer
             FileListByTypeCollection.Commit();
             RaisePropertyProgress(types.Count());
 
-            if (sender != null) sender(this, new FolderEventArgs(Resources.LogCompleteToSave));
-            if (sender3 != null) sender3(this, new FolderEventArgs());
+            if (statusEvent != null) statusEvent(this, new FolderEventArgs(Resources.LogCompleteToSave));
+            if (completedEvent != null) completedEvent(this, new FolderEventArgs());
 
             issaving = false;
 
@@ -417,7 +417,7 @@ namespace FolderExplorer
         /// </summary>
         private bool ParseData(ThreadSafeObservableCollection<FolderNode> nodeCollection)
         {
-            var sender = StatusEvent;
+            var statusEvent = StatusEvent;
             var rootIDs = new List<long>();
             var sortFolder = new SortedList<long, FolderNode>();
             var dicChild = new SortedList<long, ThreadSafeObservableCollection<FolderNode>>();
@@ -429,10 +429,10 @@ namespace FolderExplorer
             var lastwrites = new List<FileListByLastWriteDateModel>();
             var types = new List<FileListByTypeModel>();
             isloading = true;
-            if (sender != null) sender(this, new FolderEventArgs(Resources.LogStartLoading));
+            if (statusEvent != null) statusEvent(this, new FolderEventArgs(Resources.LogStartLoading));
             ProgressCount = 0;
             TotalCount = FolderCollection.Count() + FileCollection.Count() + ErrorFileCollection.Count() + FileListByCreationDateCollection.Count() + FileListByLastWriteDateCollection.Count() + FileListByLastAccessDateCollection.Count() + FileListByTypeCollection.Count();
-            if (sender != null) sender(this, new FolderEventArgs(Resources.LogLoadFolders));
+            if (statusEvent != null) statusEvent(this, new FolderEventArgs(Resources.LogLoadFolders));
             var pageno = 0;
             int rcount;
             //New FolderNode
@@ -511,7 +511,7 @@ namespace FolderExplorer
             }
 
             // Files
-            if (sender != null) sender(this, new FolderEventArgs(Resources.LogLoadFiles));
+            if (statusEvent != null) statusEvent(this, new FolderEventArgs(Resources.LogLoadFiles));
             pageno = 0;
             do
             {
@@ -531,7 +531,7 @@ namespace FolderExplorer
             FileIndex = pageno;
 
 
-            if (sender != null) sender(this, new FolderEventArgs(Resources.LogLoadErrorFileData));
+            if (statusEvent != null) statusEvent(this, new FolderEventArgs(Resources.LogLoadErrorFileData));
             pageno = 0;
             do
             {
@@ -549,7 +549,7 @@ namespace FolderExplorer
             ErrorFileIndex = pageno;
 
 
-            if (sender != null) sender(this, new FolderEventArgs(Resources.LogLoadCreationData));
+            if (statusEvent != null) statusEvent(this, new FolderEventArgs(Resources.LogLoadCreationData));
             pageno = 0;
             do
             {
@@ -570,7 +570,7 @@ namespace FolderExplorer
             CreationDateIndex = pageno;
 
 
-            if (sender != null) sender(this, new FolderEventArgs(Resources.LogLoadLastAccessData));
+            if (statusEvent != null) statusEvent(this, new FolderEventArgs(Resources.LogLoadLastAccessData));
             pageno = 0;
             do
             {
@@ -587,7 +587,7 @@ namespace FolderExplorer
             } while (rcount == ReadCount);
             LastAccessDateIndex = pageno;
 
-            if (sender != null) sender(this, new FolderEventArgs(Resources.LogLoadLastWriteData));
+            if (statusEvent != null) statusEvent(this, new FolderEventArgs(Resources.LogLoadLastWriteData));
             pageno = 0;
             do
             {
@@ -605,7 +605,7 @@ namespace FolderExplorer
             LastWriteDateIndex = pageno;
 
 
-            if (sender != null) sender(this, new FolderEventArgs(Resources.LogLoadFileTypeData));
+            if (statusEvent != null) statusEvent(this, new FolderEventArgs(Resources.LogLoadFileTypeData));
             pageno = 0;
             do
             {
@@ -626,7 +626,7 @@ namespace FolderExplorer
             {
                 nodeCollection.Add(sortFolder[folderID]);
             }
-            if (sender != null) sender(this, new FolderEventArgs(Resources.LogCompleteLoadingData));
+            if (statusEvent != null) statusEvent(this, new FolderEventArgs(Resources.LogCompleteLoadingData));
             isloading = false;
             return true;
         }
