@@ -133,7 +133,7 @@ namespace FolderExplorer
         /// <summary>
         /// Separators take values too, so each member equals its item's position in the menu. For
         /// example, Property is 15, the sixteenth item. Adding or reordering items means changing
-        /// this enum and the build order in InitializeListConextMenu together.
+        /// this enum and the build order in InitializeListContextMenu together.
         /// </summary>
         public enum FileListMenu
         {
@@ -296,7 +296,7 @@ namespace FolderExplorer
         #region コンストラクタ
 
         /// <summary>
-        /// MailWindow クラスのデフォルトコンストラクタ
+        /// MainWindow クラスのデフォルトコンストラクタ
         /// UIとして、各種ボタンやメニューに対するコマンド定義と、各リストコントロールに対するコンテキストメニューを作成し、変数の初期化を行う
         /// </summary>
         public MainWindow()
@@ -333,17 +333,17 @@ namespace FolderExplorer
             this.ApplicationName = Shared.Directories.ApplicationName + " " + Shared.Directories.ApplicationVersion;
 
             /// メニュー作成
-            InitializeListConextMenu(this.listBoxLog, ControlType.Log);
+            InitializeListContextMenu(this.listBoxLog, ControlType.Log);
             // Each call also hooks Escape and the context-menu opening handler on the control, so
             // each control must be set up only once.
-            InitializeListConextMenu(this.dataGridFiles, ControlType.FileList);
-            InitializeListConextMenu(this.dataGridFolders, ControlType.FolderList);
-            InitializeListConextMenu(this.treeView, ControlType.FolderTree);
-            InitializeListConextMenu(this.dataGridErrorFiles, ControlType.ErrorList);
-            InitializeListConextMenu(this.dataGridLastWrite, ControlType.LastWriteDateList);
-            InitializeListConextMenu(this.dataGridCreation, ControlType.CreateDateList);
-            InitializeListConextMenu(this.dataGridLastAccess, ControlType.LastAccessDateList);
-            InitializeListConextMenu(this.dataGridFileTypes, ControlType.FileTypeList);
+            InitializeListContextMenu(this.dataGridFiles, ControlType.FileList);
+            InitializeListContextMenu(this.dataGridFolders, ControlType.FolderList);
+            InitializeListContextMenu(this.treeView, ControlType.FolderTree);
+            InitializeListContextMenu(this.dataGridErrorFiles, ControlType.ErrorList);
+            InitializeListContextMenu(this.dataGridLastWrite, ControlType.LastWriteDateList);
+            InitializeListContextMenu(this.dataGridCreation, ControlType.CreateDateList);
+            InitializeListContextMenu(this.dataGridLastAccess, ControlType.LastAccessDateList);
+            InitializeListContextMenu(this.dataGridFileTypes, ControlType.FileTypeList);
 
             // ログ表示用
             this.Log = new ObservableCollection<LogItem>();
@@ -707,7 +707,7 @@ namespace FolderExplorer
             result.ListBox.MouseDoubleClick += new MouseButtonEventHandler(this.ListAndGrid_MouseDoubleClick);
             result.ListBox.SelectionChanged += new SelectionChangedEventHandler(this.listBoxSearchResult_SelectionChanged);
             result.ListBox.ItemsSource = result.ResultList;
-            InitializeListConextMenu(result.ListBox, ControlType.SearchResult);
+            InitializeListContextMenu(result.ListBox, ControlType.SearchResult);
 
             Grid gridSearch = new Grid();
             gridSearch.Children.Add(result.ListBox);
@@ -1262,7 +1262,7 @@ namespace FolderExplorer
         /// </summary>
         /// <param name="control">メニューをセットするコントロール</param>
         /// <param name="controltype">メニューをセットするコントロールのタイプ</param>
-        private void InitializeListConextMenu(Control control, ControlType controltype)
+        private void InitializeListContextMenu(Control control, ControlType controltype)
         {
             ContextMenu menu = new ContextMenu();
 
@@ -1432,7 +1432,7 @@ namespace FolderExplorer
         /// <param name="e">引数</param>
         private void ContextMenu_ContextMenuOpening(object sender, ContextMenuEventArgs e)
         {
-            // These positions assume the item order built in InitializeListConextMenu and must
+            // These positions assume the item order built in InitializeListContextMenu and must
             // change along with it. INDEX_SEPARATOR and INDEX_COPY both point at position 4.
             int INDEX_COPY_FULLPATH = 0;
             int INDEX_OPENSHELL = 2;
@@ -1506,10 +1506,10 @@ namespace FolderExplorer
                 case ControlType.LastAccessDateList:
                 case ControlType.LastWriteDateList:
                 case ControlType.FileTypeList:
-                    ((MenuItem)menu.Items[0]).IsEnabled = IsExistItems;
-                    ((MenuItem)menu.Items[1]).IsEnabled = IsOneRowSelect | IsMultiSelect;
+                    ((MenuItem)menu.Items[(int)LogMenu.SelectAll]).IsEnabled = IsExistItems;
+                    ((MenuItem)menu.Items[(int)LogMenu.ClearSelection]).IsEnabled = IsOneRowSelect | IsMultiSelect;
                     ((MenuItem)menu.Items[INDEX_COPY]).IsEnabled = IsOneRowSelect | IsMultiSelect;
-                    ((MenuItem)menu.Items[3]).IsEnabled = IsOneRowSelect | IsMultiSelect;
+                    ((MenuItem)menu.Items[(int)LogMenu.ExportList]).IsEnabled = IsOneRowSelect | IsMultiSelect;
                     break;
                 case ControlType.FolderTree:
                     {
@@ -1528,7 +1528,7 @@ namespace FolderExplorer
                         ((MenuItem)menu.Items[INDEX_COPY_FULLPATH]).IsEnabled = System.IO.Directory.Exists(text);
                         ((MenuItem)menu.Items[INDEX_OPENSHELL]).IsEnabled = System.IO.Directory.Exists(text);
                         ((MenuItem)menu.Items[INDEX_COPY]).IsEnabled = IsOneRowSelect;
-                        ((MenuItem)menu.Items[6]).IsEnabled = true; // プロパティ
+                        ((MenuItem)menu.Items[(int)FolderTreeMenu.Property]).IsEnabled = true; // プロパティ
                     }
                     break;
                 case ControlType.FileList:// ファイル
@@ -1563,10 +1563,10 @@ namespace FolderExplorer
 
                             // The file's registered verbs decide whether Edit is offered. It is
                             // enabled only when the file type has an "edit" verb.
-                            ProcessStartInfo tmp = new ProcessStartInfo(text);
-                            Boolean checkEdit = tmp.Verbs.Any(verb => verb == "edit");
+                            ProcessStartInfo startInfo = new ProcessStartInfo(text);
+                            Boolean checkEdit = startInfo.Verbs.Any(verb => verb == "edit");
 
-                            ((MenuItem)menu.Items[3]).IsEnabled = checkEdit;
+                            ((MenuItem)menu.Items[INDEX_EDIT]).IsEnabled = checkEdit;
                         }
                         else if (IsMultiSelect)
                         {
@@ -2040,7 +2040,7 @@ namespace FolderExplorer
                 }
             }
             // パラメータが指定されてなければ無視
-            var param = e.Parameter == null ? null : e.Parameter as string;
+            var param = e.Parameter as string;
 
             switch (param)
             {
@@ -2117,12 +2117,8 @@ namespace FolderExplorer
         /// <param name="e">引数</param>
         private void CommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            // 引数を判定
-            var command = ((RoutedCommand)e.Command).Name;
-            var name = ((FrameworkElement)sender).Name;
-
             // パラメータが指定されてなければ無視
-            var param = e.Parameter == null ? null : e.Parameter as string;
+            var param = e.Parameter as string;
 
             switch (param)
             {
