@@ -150,7 +150,7 @@ namespace FolderExplorer
 
             set
             {
-                // Noting to do.
+                // Nothing to do.
             }
         }
 
@@ -170,7 +170,7 @@ namespace FolderExplorer
 
             set
             {
-                // Noting to do.
+                // Nothing to do.
             }
         }
 
@@ -230,10 +230,10 @@ namespace FolderExplorer
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void AddFileTypeCountAndSize(string _extensionT, long _count, long _size)
+        public void AddFileTypeCountAndSize(string extension, long _count, long _size)
         {
             // Extensions are lower case, so ".TXT" and ".txt" share one entry.
-            var _extension = _extensionT.ToLower();
+            var _extension = extension.ToLower();
             lock (lockObjectCount)
             {
                 if (this.FileTypeList.ContainsKey(_extension))
@@ -263,9 +263,9 @@ namespace FolderExplorer
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void RemoveFileTypeCountAndSize(string _extensionT, long _count, long _size)
+        public void RemoveFileTypeCountAndSize(string extension, long _count, long _size)
         {
-            var _extension = _extensionT.ToLower();
+            var _extension = extension.ToLower();
             lock (lockObjectCount)
             {
                 // An extension with no entry is ignored, not counted as a negative.

@@ -344,7 +344,7 @@ namespace FolderExplorer.Model
         {
             FileUpdatedElement ret = 0;
             if (String.Compare(filedata.Name, file.FileName) != 0) ret |= FileUpdatedElement.Name;
-            if ((int)filedata.Attributes - (int)file.Attributes != 0) ret |= FileUpdatedElement.Attributes;
+            if (filedata.Attributes != file.Attributes) ret |= FileUpdatedElement.Attributes;
             if (DateTime.Compare(filedata.CreationTime, file.CreationTime.Value) != 0) ret |= FileUpdatedElement.CreationTime;
             if (DateTime.Compare(filedata.LastAccessTime, file.LastAccessTime.Value) != 0) ret |= FileUpdatedElement.LastAccessTime;
             if (DateTime.Compare(filedata.LastWriteTime, file.LastWriteTime.Value) != 0) ret |= FileUpdatedElement.LastWriteTime;

@@ -19,7 +19,7 @@ namespace FolderExplorer.Model
             // A folder with ParentID 0 never gets the Name flag, so renaming it is not reported;
             // the name compare is ordinal and case-sensitive.
             if (folder.ParentID != 0 && String.Compare(dirinfo.Name, folder.FolderName) != 0) ret |= FolderUpdateElement.Name;
-            if ((int)dirinfo.Attributes - (int)folder.Attributes != 0)         ret |= FolderUpdateElement.Attributes;
+            if (dirinfo.Attributes != folder.Attributes)         ret |= FolderUpdateElement.Attributes;
             if (DateTime.Compare(dirinfo.CreationTime, folder.CreationTime.Value) != 0)   ret |= FolderUpdateElement.CreationTime;
             if (DateTime.Compare(dirinfo.LastAccessTime, folder.LastAccessTime.Value) != 0)     ret |= FolderUpdateElement.LastAccessTime;
             if (DateTime.Compare(dirinfo.LastWriteTime, folder.LastWriteTime.Value) != 0)     ret |= FolderUpdateElement.LastWriteTime;
@@ -32,7 +32,7 @@ namespace FolderExplorer.Model
         {
             FolderUpdateElement ret = 0;
             if (folder.ParentID != 0 && String.Compare(dirinfo.Name, folder.FolderName) != 0) ret |= FolderUpdateElement.Name;
-            if ((int)dirinfo.Attributes - (int)folder.Attributes != 0) ret |= FolderUpdateElement.Attributes;
+            if (dirinfo.Attributes != folder.Attributes) ret |= FolderUpdateElement.Attributes;
             if (DateTime.Compare(dirinfo.CreationTime, folder.CreationTime.Value) != 0) ret |= FolderUpdateElement.CreationTime;
             if (DateTime.Compare(dirinfo.LastAccessTime, folder.LastAccessTime.Value) != 0) ret |= FolderUpdateElement.LastAccessTime;
             if (DateTime.Compare(dirinfo.LastWriteTime, folder.LastWriteTime.Value) != 0) ret |= FolderUpdateElement.LastWriteTime;
