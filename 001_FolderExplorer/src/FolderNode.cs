@@ -666,10 +666,10 @@ namespace FolderExplorer
         {
             // FileShare.ReadWrite lets files that other processes have open for writing still be
             // read for hashing.
-            using (var fileHash = new FileStream(fullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (var stream = new FileStream(fullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 //ハッシュ値算出　※SHA256CryptoServiceProvider ComputeHashは16進数小文字
-                return BitConverter.ToString(algorithm.ComputeHash(fileHash)).ToLower().Replace("-", "");
+                return BitConverter.ToString(algorithm.ComputeHash(stream)).ToLower().Replace("-", "");
             }
         }
 

@@ -247,11 +247,11 @@ namespace FolderExplorer
 
             Interlocked.Increment(ref CallStackCount);
 
-            var d = DirectoryUtil.EnumerateDirectoriesData(path, "*", System.IO.SearchOption.TopDirectoryOnly);
+            var directories = DirectoryUtil.EnumerateDirectoriesData(path, "*", System.IO.SearchOption.TopDirectoryOnly);
 
             if (fDiffCheck == true)
             {
-                foreach (var folder in d)
+                foreach (var folder in directories)
                 {
                     FolderNode childNode = null;
 
@@ -328,10 +328,10 @@ namespace FolderExplorer
 
                                 // A failure while reloading is logged, and the node keeps what was
                                 // loaded before it.
-                                UpdateStatus us = UpdateStatus.Same;
+                                UpdateStatus status = UpdateStatus.Same;
                                 try
                                 {
-                                    us = await currentNode.UpdateFiles(fDiffCheck);
+                                    status = await currentNode.UpdateFiles(fDiffCheck);
                                 }
                                 catch (Exception ex)
                                 {
@@ -339,7 +339,7 @@ namespace FolderExplorer
                                 }
                                 // OR-ed in so any status already set on the node is kept along
                                 // with what the file reload reports.
-                                currentNode.UpdateStatus |= us;
+                                currentNode.UpdateStatus |= status;
                                 Interlocked.Add(ref _TotalFolderSize, currentNode.SizeInFolder);
                                 Interlocked.Add(ref _TotalFileCount, currentNode.Files.Count);
                                 Interlocked.Add(ref _TotalErrorFileCount, currentNode.ErrorFileCount);
@@ -354,7 +354,7 @@ namespace FolderExplorer
             {
 
                
-                foreach (var folder in d)
+                foreach (var folder in directories)
                 {
 
                     if (cancellationTokenSource.IsCancellationRequested)
@@ -442,7 +442,7 @@ namespace FolderExplorer
                 // Counts every entry the enumeration returned at this level, including ones
                 // skipped by the attribute filter; a rescan counts only the folders it finds new,
                 // where it creates them.
-                node.AddFolderFolderCount(d.Count());
+                node.AddFolderFolderCount(directories.Count());
             }
             // Decremented after AddFolderFolderCount, so the main loop sees zero only once this
             // count is added.
