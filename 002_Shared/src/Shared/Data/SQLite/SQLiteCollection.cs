@@ -219,8 +219,8 @@ namespace Shared.Data.SQLite
                     var query = SqlHelper.BuildUpdateQuery(typeof(T), true, true);
                     // The key is read from a property literally named "ID" and appended into the
                     // SQL text, so T must expose it.
-                    var temp = type.GetProperty("ID").GetValue(item);
-                    query += $" = {temp}";
+                    var id = type.GetProperty("ID").GetValue(item);
+                    query += $" = {id}";
                     Connection.Execute(query, item);
                 }
                 ChangedItems.Clear();
@@ -306,15 +306,15 @@ namespace Shared.Data.SQLite
         /// </summary>
         private void SQLiteCollection_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            var item = (long)type.GetProperty("ID").GetValue(sender);
-            if (ChangedItems.ContainsKey(item))
+            var id = (long)type.GetProperty("ID").GetValue(sender);
+            if (ChangedItems.ContainsKey(id))
             {
-                ChangedItems.Remove(item);
-                ChangedItems.Add(item, (T)sender);
+                ChangedItems.Remove(id);
+                ChangedItems.Add(id, (T)sender);
             }
             else
             {
-                ChangedItems.Add(item, (T)sender);
+                ChangedItems.Add(id, (T)sender);
             }
         }
 
@@ -348,27 +348,19 @@ namespace Shared.Data.SQLite
         {
             if (IsReadOnly)
             {
-                {
-                    throw new System.Data.ReadOnlyException();
-                }
+                throw new System.Data.ReadOnlyException();
             }
             if (array == null)
             {
-                {
-                    throw new System.ArgumentNullException();
-                }
+                throw new System.ArgumentNullException();
             }
             if (array.Length != array.GetLength(0))
             {
-                {
-                    throw new System.ArgumentException();
-                }
+                throw new System.ArgumentException();
             }
             if (index < 0)
             {
-                {
-                    throw new System.ArgumentOutOfRangeException();
-                }
+                throw new System.ArgumentOutOfRangeException();
             }
             throw new System.NotSupportedException();
         }
@@ -377,7 +369,7 @@ namespace Shared.Data.SQLite
             // The filter appended after the built query compares against index, so index here is
             // used as a starting key value, not a list position; at most count rows are returned.
             var query = SqlHelper.BuildSelectQuery(typeof(T), false, true, null);
-            query += string.Format(" >= {0} LIMIT {1}", index, count); ;
+            query += string.Format(" >= {0} LIMIT {1}", index, count);
             var items = Connection?.Query<T>(query)?.ToList();
             foreach (var item in items)
             {
@@ -388,7 +380,7 @@ namespace Shared.Data.SQLite
         public int CopyTo(System.Collections.ObjectModel.Collection<T> list, int index, int count)
         {
             var query = SqlHelper.BuildSelectQuery(typeof(T), false, true, null);
-            query += string.Format(" >= {0} LIMIT {1}", index, count); ;
+            query += string.Format(" >= {0} LIMIT {1}", index, count);
             var items = Connection?.Query<T>(query)?.ToList();
             foreach (var item in items)
             {
@@ -399,7 +391,7 @@ namespace Shared.Data.SQLite
         public int CopyTo(System.Collections.ObjectModel.ObservableCollection<T> list, int index, int count)
         {
             var query = SqlHelper.BuildSelectQuery(typeof(T), false, true, null);
-            query += string.Format(" >= {0} LIMIT {1}", index, count); ;
+            query += string.Format(" >= {0} LIMIT {1}", index, count);
             var items = Connection?.Query<T>(query)?.ToList();
             foreach (var item in items)
             {
@@ -427,12 +419,10 @@ namespace Shared.Data.SQLite
         {
             if (IsReadOnly)
             {
-                {
-                    throw new System.Data.ReadOnlyException();
-                }
+                throw new System.Data.ReadOnlyException();
             }
             var query = SqlHelper.BuildInsertQuery(typeof(T), false);
-            var rowAffected = Connection?.Execute(query, item);
+            Connection?.Execute(query, item);
             // The new row's key is taken as the largest key in the table, which matches the
             // inserted row only while keys grow with each insert.
             var max = UpdateIndexToIdMap();
@@ -449,9 +439,7 @@ namespace Shared.Data.SQLite
         {
             if (IsReadOnly)
             {
-                {
-                    return -1;
-                }
+                return -1;
             }
             var query = SqlHelper.BuildInsertQuery(typeof(T), false);
             var rowAffected = Connection?.Execute(query, item);
@@ -465,9 +453,7 @@ namespace Shared.Data.SQLite
         {
             if (IsReadOnly)
             {
-                {
-                    throw new System.Data.ReadOnlyException();
-                }
+                throw new System.Data.ReadOnlyException();
             }
             var query = SqlHelper.BuildInsertQuery(typeof(T), false);
             var list = items.ToList();
@@ -493,41 +479,29 @@ namespace Shared.Data.SQLite
         }
         public bool Contains(T item)
         {
-            {
-                throw new System.NotSupportedException();
-            }
+            throw new System.NotSupportedException();
         }
         public bool Contains(object value)
         {
-            {
-                throw new System.NotSupportedException();
-            }
+            throw new System.NotSupportedException();
         }
         public void CopyTo(T[] array, int arrayIndex)
         {
             if (IsReadOnly)
             {
-                {
-                    throw new System.Data.ReadOnlyException();
-                }
+                throw new System.Data.ReadOnlyException();
             }
             if (array == null)
             {
-                {
-                    throw new System.ArgumentNullException();
-                }
+                throw new System.ArgumentNullException();
             }
             if (array.Length != array.GetLength(0))
             {
-                {
-                    throw new System.ArgumentException();
-                }
+                throw new System.ArgumentException();
             }
             if (arrayIndex < 0)
             {
-                {
-                    throw new System.ArgumentOutOfRangeException();
-                }
+                throw new System.ArgumentOutOfRangeException();
             }
             throw new System.NotSupportedException();
         }
@@ -535,15 +509,13 @@ namespace Shared.Data.SQLite
         {
             if (IsReadOnly)
             {
-                {
-                    throw new System.Data.ReadOnlyException();
-                }
+                throw new System.Data.ReadOnlyException();
             }
             var query = SqlHelper.BuildDeleteQuery(typeof(T), false, item);
             var rowAffected = Connection?.Execute(query, item);
             UpdateIndexToIdMap();
             // True only when exactly one row was deleted.
-            var ret = rowAffected == 1 ? true : false;
+            var ret = rowAffected == 1;
             CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item));
             return ret;
         }
@@ -591,9 +563,7 @@ namespace Shared.Data.SQLite
             {
                 if (IsReadOnly)
                 {
-                    {
-                        throw new System.Data.ReadOnlyException();
-                    }
+                    throw new System.Data.ReadOnlyException();
                 }
                 var query = SqlHelper.BuildUpdateQuery(typeof(T), true, true);
                 // The setter writes at once and bypasses ChangedItems.
@@ -616,9 +586,7 @@ namespace Shared.Data.SQLite
         {
             if (IsReadOnly)
             {
-                {
-                    throw new System.Data.ReadOnlyException();
-                }
+                throw new System.Data.ReadOnlyException();
             }
             throw new System.NotSupportedException();
         }
@@ -626,9 +594,7 @@ namespace Shared.Data.SQLite
         {
             if (IsReadOnly)
             {
-                {
-                    throw new System.Data.ReadOnlyException();
-                }
+                throw new System.Data.ReadOnlyException();
             }
             throw new System.NotSupportedException();
         }
@@ -640,9 +606,7 @@ namespace Shared.Data.SQLite
         {
             if (IsReadOnly)
             {
-                {
-                    throw new System.Data.ReadOnlyException();
-                }
+                throw new System.Data.ReadOnlyException();
             }
             var query = SqlHelper.BuildDeleteQuery(typeof(T), true);
             // Position is resolved to a key before the delete, and the map is rebuilt afterwards
