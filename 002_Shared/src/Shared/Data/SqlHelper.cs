@@ -39,57 +39,57 @@ namespace Shared.Data
 
         public static TableSchema GetSchema(Type type)
         {
-            TableSchema tmp;
+            TableSchema schema;
 
             MemberInfo[] members = null;
 
             // A cached schema is returned before any reflection runs.
-            if (schemas.TryGetValue(type.FullName, out tmp)) { return tmp; }
-            tmp = new TableSchema();
+            if (schemas.TryGetValue(type.FullName, out schema)) { return schema; }
+            schema = new TableSchema();
             members = type.GetMembers(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
 
             // Only the last TableAttribute and DatabaseAttribute seen is kept.
             foreach (var attr in type.GetCustomAttributes())
             {
                 if (attr is TableAttribute)
-                    tmp.Table = attr as TableAttribute;
+                    schema.Table = attr as TableAttribute;
 
                 if (attr is DatabaseAttribute)
-                    tmp.Database = attr as DatabaseAttribute;
+                    schema.Database = attr as DatabaseAttribute;
             }
 
-            foreach (MemberInfo memb in members.Where(f => f.MemberType == MemberTypes.Property))
+            foreach (PropertyInfo property in members.Where(f => f.MemberType == MemberTypes.Property))
             {
-                var attr1 = Attribute.GetCustomAttribute((PropertyInfo)memb, typeof(ColumnAttribute)) as ColumnAttribute;
-                var attr2 = Attribute.GetCustomAttribute((PropertyInfo)memb, typeof(DescriptionAttribute)) as DescriptionAttribute;
-                var attr3 = Attribute.GetCustomAttribute((PropertyInfo)memb, typeof(IndexAttribute)) as IndexAttribute;
+                var columnAttribute = Attribute.GetCustomAttribute(property, typeof(ColumnAttribute)) as ColumnAttribute;
+                var descriptionAttribute = Attribute.GetCustomAttribute(property, typeof(DescriptionAttribute)) as DescriptionAttribute;
+                var indexAttribute = Attribute.GetCustomAttribute(property, typeof(IndexAttribute)) as IndexAttribute;
 
                 // Properties carrying none of the three attributes are left out of the schema.
-                if (attr1 == null && attr2 == null && attr3 == null)
+                if (columnAttribute == null && descriptionAttribute == null && indexAttribute == null)
                     continue;
 
-                tmp.Columns.Add(new ColumnSchema()
+                schema.Columns.Add(new ColumnSchema()
                 {
-                    Column = attr1,
-                    Index = attr3,
-                    Description = attr2,
-                    Property = (PropertyInfo)memb,
+                    Column = columnAttribute,
+                    Index = indexAttribute,
+                    Description = descriptionAttribute,
+                    Property = property,
                 });
             }
 
             // Add throws on a duplicate key if two callers build the same type's schema at the
             // same time.
-            schemas.Add(type.FullName, tmp);
-            return tmp;
+            schemas.Add(type.FullName, schema);
+            return schema;
         }
 
         public static ColumnSchema GetPrimaryKey(Type type)
         {
-            ColumnSchema tmp;
+            ColumnSchema primary;
 
             // A type with no primary key is never cached, so each call rescans its columns and
             // returns null.
-            if (primaries.TryGetValue(type.FullName, out tmp)) { return tmp; }
+            if (primaries.TryGetValue(type.FullName, out primary)) { return primary; }
 
             var sc = GetSchema(type);
 
@@ -246,8 +246,6 @@ namespace Shared.Data
                     if (p.Column.IsPrimaryKey)
                         continue;
 
-                    string type2 = p.Column.DbType.ToLower();
-
                     if (!flag)
                         strQuery.Append(",");
                     else
@@ -272,7 +270,7 @@ namespace Shared.Data
                     if (p.Column.IsPrimaryKey)
                         continue;
 
-                    string type2 = p.Column.DbType.ToLower();
+                    string dbType = p.Column.DbType.ToLower();
 
                     if (!flag)
                         strQuery.Append(",");
@@ -287,7 +285,7 @@ namespace Shared.Data
                     {
                         strQuery.Append("NULL");
                     }
-                    else if (type2.Contains("int") || type2.Contains("long") || type2.Contains("boolean"))
+                    else if (dbType.Contains("int") || dbType.Contains("long") || dbType.Contains("boolean"))
                     {
                         strQuery.Append(string.Format("{0}", value));
                     }
@@ -338,7 +336,7 @@ namespace Shared.Data
                     continue;
                 }
 
-                string type2 = p.Column.DbType.ToLower();
+                string dbType = p.Column.DbType.ToLower();
 
                 if (!flag)
                     strQuery.Append(",");
@@ -358,7 +356,7 @@ namespace Shared.Data
                     {
                         strQuery.Append(p.Column.Name + " = NULL");
                     }
-                    else if (type2.Contains("int") || type2.Contains("long") || type2.Contains("boolean"))
+                    else if (dbType.Contains("int") || dbType.Contains("long") || dbType.Contains("boolean"))
                     {
                         strQuery.Append(string.Format("{0} = {1}", p.Column.Name, value));
                     }
@@ -463,7 +461,6 @@ namespace Shared.Data
                 if (p == null) { continue; }
                 if (p.Column == null) { continue; }
 
-                string type2 = p.Column.DbType.ToLower();
                 if (p.Column.IsPrimaryKey)
                     clm = p;
             }
