@@ -266,21 +266,21 @@ namespace Shared.Data.SQLite
 
         #region Data Function       
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public bool IsExist<tc>(object obj, SQLiteTransaction transaction = null)
+        public bool IsExist<T>(object obj, SQLiteTransaction transaction = null)
         {
             // The transaction argument is never passed on to Select, so this check runs outside
             // the caller's transaction.
-            return Select<tc>(obj).Any();
+            return Select<T>(obj).Any();
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public void UpdateOrInsert<tc>(object obj, SQLiteTransaction transaction = null)
+        public void UpdateOrInsert<T>(object obj, SQLiteTransaction transaction = null)
         {
             // The existence check and the write run under the update lock, so two callers cannot
             // both see no row and both insert.
             lock (lockUpdate)
             {
-                var isExist = Select<tc>(obj).Any();
+                var isExist = Select<T>(obj).Any();
 
                 if (isExist)
                 {
@@ -357,11 +357,11 @@ namespace Shared.Data.SQLite
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public IEnumerable<tc> Select<tc>(string condition = null, string table = null)
+        public IEnumerable<T> Select<T>(string condition = null, string table = null)
         {
             lock (lockSelectStr)
             {
-                var query = SqlHelper.BuildSelectQuery(typeof(tc), false, false, null);
+                var query = SqlHelper.BuildSelectQuery(typeof(T), false, false, null);
 
                 if (!string.IsNullOrWhiteSpace(condition))
                 {
@@ -372,25 +372,25 @@ namespace Shared.Data.SQLite
 
                 // Dapper buffers query results by default, so the rows are read before the lock is
                 // released. The table parameter is not used.
-                return _sqliteConnection.Query<tc>(query);
+                return _sqliteConnection.Query<T>(query);
             }
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public IEnumerable<tc> Select<tc>(object obj, string table = null)
+        public IEnumerable<T> Select<T>(object obj, string table = null)
         {
             lock (lockSelectStr)
             {
                 // The builder matches the primary key as a parameter, which Dapper fills from obj.
-                var query = SqlHelper.BuildSelectQuery(typeof(tc), false, false, obj);
-                return _sqliteConnection.Query<tc>(query, obj);
+                var query = SqlHelper.BuildSelectQuery(typeof(T), false, false, obj);
+                return _sqliteConnection.Query<T>(query, obj);
             }
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public int Delete<tc>(string condition = null, SQLiteTransaction transaction = null)
+        public int Delete<T>(string condition = null, SQLiteTransaction transaction = null)
         {
-            var query = SqlHelper.BuildDeleteQuery(typeof(tc), false, null);
+            var query = SqlHelper.BuildDeleteQuery(typeof(T), false, null);
             if (!string.IsNullOrWhiteSpace(condition))
             {
                 // condition is appended verbatim, with no WHERE added. A null or blank condition
