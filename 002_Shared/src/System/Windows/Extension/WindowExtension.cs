@@ -35,18 +35,15 @@ namespace System.Windows.Extension
         }
         public static string ExportPosition(this Window window)
         {
-            using (var ms = new MemoryStream())
+            WindowPosition wp = new WindowPosition()
             {
-                WindowPosition wp = new WindowPosition()
-                {
-                    Left = window.Left,
-                    Top = window.Top,
-                    Width = window.Width,
-                    Height = window.Height,
-                    State = window.WindowState,
-                };
-                return wp.Serialize();
-            }
+                Left = window.Left,
+                Top = window.Top,
+                Width = window.Width,
+                Height = window.Height,
+                State = window.WindowState,
+            };
+            return wp.Serialize();
         }
         public static void SavePosition(this Window window, string file)
         {

@@ -30,18 +30,14 @@ namespace System.Windows.Controls.Extension
             // Records one entry per column in Columns order, not display order, using the rendered
             // ActualWidth. Every column needs a Header, since a null header throws here. Returns
             // null if serialization fails.
-            using (MemoryStream ms = new MemoryStream())
+            //列幅を記憶する
+            List<ColumnWidthUnitType> cols = new List<ColumnWidthUnitType>();
+            foreach (var col in grid.Columns)
             {
-                //列幅を記憶する
-                List<ColumnWidthUnitType> cols = new List<ColumnWidthUnitType>();
-                foreach (var col in grid.Columns)
-                {
-                    cols.Add(new ColumnWidthUnitType { Width = col.ActualWidth, Name = col.Header.ToString() });
-                }
-
-                return cols.Serialize();
+                cols.Add(new ColumnWidthUnitType { Width = col.ActualWidth, Name = col.Header.ToString() });
             }
 
+            return cols.Serialize();
         }
         /// <summary>
         /// Writes UTF-16 and overwrites any existing file. ImportColumnsWidth reads with the same
@@ -98,17 +94,13 @@ namespace System.Windows.Controls.Extension
         {
             // Saves visibility, header text and DisplayIndex per column in Columns order. Only
             // Visible counts as enabled, so Collapsed and Hidden columns both save as disabled.
-            using (MemoryStream ms = new MemoryStream())
+            List<ColumnHeaderItem> cols = new List<ColumnHeaderItem>();
+            foreach (DataGridColumn col in grid.Columns)
             {
-                List<ColumnHeaderItem> cols = new List<ColumnHeaderItem>();
-                foreach (DataGridColumn col in grid.Columns)
-                {
-                    cols.Add(new ColumnHeaderItem { IsEnabled = col.Visibility == Visibility.Visible ? true : false, Title = col.Header.ToString(), DisplayIndex = col.DisplayIndex });
-                }
-
-                return cols.Serialize();
+                cols.Add(new ColumnHeaderItem { IsEnabled = col.Visibility == Visibility.Visible, Title = col.Header.ToString(), DisplayIndex = col.DisplayIndex });
             }
 
+            return cols.Serialize();
         }
 
         /// <summary>
@@ -181,8 +173,8 @@ namespace System.Windows.Controls.Extension
 
             if (IsAll) grid.SelectAll();
             ApplicationCommands.Copy.Execute(null, grid);
-            string var = (string)Clipboard.GetData(DataFormats.UnicodeText);
-            string[] data = var.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+            string text = (string)Clipboard.GetData(DataFormats.UnicodeText);
+            string[] data = text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
             
             using (var workbook = new XLWorkbook(XLEventTracking.Disabled))
             {
@@ -237,12 +229,7 @@ namespace System.Windows.Controls.Extension
         /// <param name="type">バインドするデータの型</param>
         public static void SetColumns(this DataGrid grid, Type type)
         {
-            MemberInfo[] MyMemberInfo = null;
-
-            if (MyMemberInfo == null)
-            {
-                MyMemberInfo = type.GetMembers(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            }
+            MemberInfo[] MyMemberInfo = type.GetMembers(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 
             #region メンバー配列を列挙して DataGridColumn を追加していく
             foreach (var info in MyMemberInfo)
@@ -259,11 +246,10 @@ namespace System.Windows.Controls.Extension
                             // only public ones. For the rest, pinfo is null, the attribute lookup
                             // throws, and the catch skips the property.
                             PropertyInfo pinfo = type.GetProperty(info.Name);
-                            string strHeader = null; ;
+                            string strHeader = null;
                             string strFormat = null;
                             DataGridLength gridWidth;
-                            var DataGridType = Visibility.Visible; //初期値は表示
-                            ColumnAttribute rename = ColumnAttribute.GetCustomAttribute(pinfo, typeof(ColumnAttribute)) as ColumnAttribute;
+                            var visibility = Visibility.Visible; //初期値は表示
                             DisplayNameAttribute dn = DisplayNameAttribute.GetCustomAttribute(pinfo, typeof(DisplayNameAttribute)) as DisplayNameAttribute;
                             DataGridExtensionAttribute ge = DataGridExtensionAttribute.GetCustomAttribute(pinfo, typeof(DataGridExtensionAttribute)) as DataGridExtensionAttribute;
 
@@ -300,7 +286,7 @@ namespace System.Windows.Controls.Extension
                             if (ge != null)
                             {
                                 strFormat = ge.Format;
-                                if (!ge.IsVisible) { DataGridType = Visibility.Hidden; } //DataGridExtensionのIsVisibleがFalseの場合は、非表示を指示する
+                                if (!ge.IsVisible) { visibility = Visibility.Hidden; } //DataGridExtensionのIsVisibleがFalseの場合は、非表示を指示する
                             }
                             
                             colBinding = new Binding(info.Name);   //プロパティ名からBindingを作成
@@ -315,7 +301,7 @@ namespace System.Windows.Controls.Extension
                                 grid.Columns.Add(new DataGridCheckBoxColumn
                                 {
                                     Header = strHeader,
-                                    Visibility = DataGridType,
+                                    Visibility = visibility,
                                     Binding = colBinding,
                                 });
                             }
@@ -351,16 +337,16 @@ namespace System.Windows.Controls.Extension
                                     // text. The default {0:#,0} shows 1234567 as 1,234,567 and
                                     // 12.6 as 13.
                                     if (string.IsNullOrWhiteSpace(ge.Format)) colBinding.StringFormat = "{0:#,0}"; else colBinding.StringFormat = ge.Format;
-                                    var col0 = new DataGridTemplateColumn
+                                    var progressColumn = new DataGridTemplateColumn
                                     {
                                         Header = strHeader,
                                         Width = gridWidth,
-                                        Visibility = DataGridType,
+                                        Visibility = visibility,
                                     };
                                     // SortingPath is honoured only for progress-bar columns.
-                                    if (!string.IsNullOrWhiteSpace(ge.SortingPath)) col0.SortMemberPath = ge.SortingPath;
-                                    col0.CellTemplate = datatemplate;
-                                    grid.Columns.Add(col0);
+                                    if (!string.IsNullOrWhiteSpace(ge.SortingPath)) progressColumn.SortMemberPath = ge.SortingPath;
+                                    progressColumn.CellTemplate = datatemplate;
+                                    grid.Columns.Add(progressColumn);
                                 }
                                 else
                                 {
@@ -370,15 +356,14 @@ namespace System.Windows.Controls.Extension
                                     styleHorizontalRight.Setters.Add(new Setter(FrameworkElement.HorizontalAlignmentProperty, System.Windows.HorizontalAlignment.Right));
 
                                     if (string.IsNullOrWhiteSpace(ge.Format)) colBinding.StringFormat = "{0:#,0}"; else colBinding.StringFormat = ge.Format;
-                                    var col1 = new DataGridTextColumn
+                                    grid.Columns.Add(new DataGridTextColumn
                                     {
                                         Header = strHeader,
                                         Binding = colBinding,
                                         Width = gridWidth,
-                                        Visibility = DataGridType,
+                                        Visibility = visibility,
                                         CellStyle = styleHorizontalRight,
-                                    };
-                                    grid.Columns.Add(col1);
+                                    });
                                 }
                             }
                             else if (pinfo.PropertyType == typeof(System.Windows.Media.SolidColorBrush))
@@ -392,7 +377,7 @@ namespace System.Windows.Controls.Extension
                                     Header = strHeader,
                                     Width = gridWidth,
                                     CellStyle = styleBrush,
-                                    Visibility = DataGridType,
+                                    Visibility = visibility,
                                 });
                             }
                             else if (pinfo.PropertyType == typeof(BitmapImage))
@@ -415,14 +400,13 @@ namespace System.Windows.Controls.Extension
 
                             else
                             {
-                                var col2 = new DataGridTextColumn
+                                grid.Columns.Add(new DataGridTextColumn
                                 {
                                     Header = strHeader,
                                     Binding = colBinding,
                                     Width = gridWidth,
-                                    Visibility = DataGridType,
-                                };
-                                grid.Columns.Add(col2);
+                                    Visibility = visibility,
+                                });
                             }
 
                             #region DisplayIndexの記録

@@ -64,7 +64,8 @@ namespace System.Windows.Controls.Extension
                 }
                 Panel itemsHostPanel = (Panel)VisualTreeHelper.GetChild(itemsPresenter, 0);
 
-                var b = itemsHostPanel.Children;
+                // Reading Children makes the panel create its item container generator.
+                var children = itemsHostPanel.Children;
                 var virtualItemsHolder = itemsHostPanel as TreeViewVirtualizingStackPanel;
                 for (int i = 0, count = container.Items.Count; i < count; i++)
                 {
