@@ -36,11 +36,11 @@ namespace Shared
                     System.IO.TextReader sr = new StreamReader(stream, System.Text.Encoding.Default);
                     while (sr != null)
                     {
-                        string temp = sr.ReadLine();
+                        string line = sr.ReadLine();
                         // Reading stops at the first blank line or at end of stream, where
                         // ReadLine returns null; the loop condition itself never ends the loop.
-                        if (string.IsNullOrWhiteSpace(temp)) break;
-                        string[] vs = temp.Split(new char[] { ',' });
+                        if (string.IsNullOrWhiteSpace(line)) break;
+                        string[] vs = line.Split(new char[] { ',' });
                         // A line without a comma throws IndexOutOfRangeException, and an
                         // unparsable colour throws from ColorConverter.
                         colors.Add(new ColorItem { Name = vs[1], Color = (Color)System.Windows.Media.ColorConverter.ConvertFromString(vs[0]) });
@@ -57,7 +57,6 @@ namespace Shared
         {
             get
             {
-                System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
                 List<ColorItem> colors = new List<ColorItem>();
 
                 // Builds a 10×10×10 grid of 1000 opaque colours, with red varying slowest and blue
@@ -87,160 +86,140 @@ namespace Shared
                 get {
                     // Eight hex digits are read as ARGB, so the leading FF is the alpha. The
                     // six-digit strings below get alpha 255.
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#FFDFD991");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#FFDFD991");
                 }
             }
             public static Color Emerland
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#2ecc71");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#2ecc71");
                 }
             }
             public static Color Peterriver
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#3498db");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#3498db");
                 }
             }
             public static Color Amethyst
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#9b59b6");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#9b59b6");
                 }
             }
             public static Color Wetasphalt
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#34495e");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#34495e");
                 }
             }
             public static Color Greensea
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#16a085");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#16a085");
                 }
             }
             public static Color Nephritis
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#27ea60");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#27ea60");
                 }
             }
             public static Color Belizehole
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#2980b9");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#2980b9");
                 }
             }
             public static Color Wisteria
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#8e44ad");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#8e44ad");
                 }
             }
             public static Color Midnightblue
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#2c3e50");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#2c3e50");
                 }
             }
             public static Color Sunflower
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#f1c40f");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#f1c40f");
                 }
             }
             public static Color Carrot
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#e67e22");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#e67e22");
                 }
             }
             public static Color Alizarin
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#e74c3c");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#e74c3c");
                 }
             }
             public static Color Clouds
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#ecf0f1");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#ecf0f1");
                 }
             }
             public static Color Concrete
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#95a5a6");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#95a5a6");
                 }
             }
             public static Color Orange
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#f39c12");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#f39c12");
                 }
             }
             public static Color Pumpkin
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#d35400");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#d35400");
                 }
             }
             public static Color Pomegranate
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#c0392b");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#c0392b");
                 }
             }
             public static Color Silver
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#bdc3c7");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#bdc3c7");
                 }
             }
             public static Color Asbestos
             {
                 get
                 {
-                    var color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#7f8c8d");
-                    return color;
+                    return (Color)System.Windows.Media.ColorConverter.ConvertFromString("#7f8c8d");
                 }
             }
         }
