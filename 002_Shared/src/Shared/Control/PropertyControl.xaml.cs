@@ -242,18 +242,18 @@ namespace Shared.Control
             {
                 this.gridProperties.Width = attribute.ControlWidth;
             }
-            foreach (MemberInfo pi in pis.Where(f => f.MemberType == MemberTypes.Property))
+            foreach (PropertyInfo pi in pis.Where(f => f.MemberType == MemberTypes.Property))
             {
                 // Only read-write properties are shown, since every field binds back to the
                 // object.
-                if (((PropertyInfo)pi).CanRead && ((PropertyInfo)pi).CanWrite)
+                if (pi.CanRead && pi.CanWrite)
                 {
                     string header;
                     string content;
                     string tooltip = null;
                     TextBlock textBlock;
-                    PropertyExtensionAttribute propertyAttribute = Attribute.GetCustomAttribute((PropertyInfo)pi, typeof(PropertyExtensionAttribute)) as PropertyExtensionAttribute;
-                    DescriptionAttribute propertyDescription = Attribute.GetCustomAttribute((PropertyInfo)pi, typeof(DescriptionAttribute)) as DescriptionAttribute;
+                    PropertyExtensionAttribute propertyAttribute = Attribute.GetCustomAttribute(pi, typeof(PropertyExtensionAttribute)) as PropertyExtensionAttribute;
+                    DescriptionAttribute propertyDescription = Attribute.GetCustomAttribute(pi, typeof(DescriptionAttribute)) as DescriptionAttribute;
                     // Properties without the attribute, or marked hidden, produce no row and
                     // consume no row index.
                     if (propertyAttribute != null && !propertyAttribute.IsHidden)
@@ -371,7 +371,7 @@ namespace Shared.Control
                         else
                         {
 
-                            Type propertyType = ((PropertyInfo)pi).PropertyType;
+                            Type propertyType = pi.PropertyType;
 
                             // Dispatch is on the CLR type's short name, so "Int32" and "Int64"
                             // share a case. Every Nullable<T> arrives as "Nullable`1", and its
@@ -386,7 +386,7 @@ namespace Shared.Control
                                         check.ToolTip = tooltip;
                                         // The current value is set before the binding is attached;
                                         // the binding then keeps the box and the property in step.
-                                        check.IsChecked = (bool?)((PropertyInfo)pi).GetValue(this.ItemSource);
+                                        check.IsChecked = (bool?)pi.GetValue(this.ItemSource);
                                         Grid grid = this.BuildGridItem(textBlock, check, propertyAttribute);
                                         if (groupGrid != null)
                                         {
@@ -407,7 +407,7 @@ namespace Shared.Control
                                     {
                                         TextBox textBox = new TextBox();
                                         textBox.ToolTip = tooltip;
-                                        textBox.Text = (string)((PropertyInfo)pi).GetValue(this.ItemSource);
+                                        textBox.Text = (string)pi.GetValue(this.ItemSource);
                                         Grid grid = this.BuildGridItem(textBlock, textBox,propertyAttribute);
                                         if (groupGrid != null)
                                         {
@@ -427,7 +427,7 @@ namespace Shared.Control
                                         TextBox textBox = new TextBox();
                                         textBox.PreviewTextInput += TextBox_PreviewDoubleTextInput;
                                         textBox.ToolTip = tooltip;
-                                        textBox.Text = ((double)((PropertyInfo)pi).GetValue(this.ItemSource)).ToString();
+                                        textBox.Text = ((double)pi.GetValue(this.ItemSource)).ToString();
                                         Grid grid = this.BuildGridItem(textBlock, textBox,propertyAttribute);
                                         if (groupGrid != null)
                                         {
@@ -453,7 +453,7 @@ namespace Shared.Control
                                         textBox.ToolTip = tooltip;
                                         // Convert.ToInt64 reads both Int32 and Int64 values
                                         // without a cast exception before formatting.
-                                        textBox.Text = Convert.ToInt64(((PropertyInfo)pi).GetValue(this.ItemSource)).ToString();
+                                        textBox.Text = Convert.ToInt64(pi.GetValue(this.ItemSource)).ToString();
                                         if(!double.IsNaN(propertyAttribute.ControlWidth))
                                         {
                                             textBox.Width = propertyAttribute.ControlWidth-7d;
@@ -475,7 +475,7 @@ namespace Shared.Control
                                 case "Point":
                                     {
                                         TextBox textBox = new TextBox();
-                                        Point point = (Point)((PropertyInfo)pi).GetValue(this.ItemSource);
+                                        Point point = (Point)pi.GetValue(this.ItemSource);
                                         textBox.Text = string.Format("{0},{1}", point.X, point.Y);
                                         Grid grid = BuildGridItem(textBlock, textBox, propertyAttribute);
                                         if (groupGrid != null)
@@ -494,7 +494,7 @@ namespace Shared.Control
                                 case "Nullable`1":
                                     {
                                         TextBox textBox = new TextBox();
-                                        textBox.Text = Convert.ToString(((PropertyInfo)pi).GetValue(this.ItemSource));
+                                        textBox.Text = Convert.ToString(pi.GetValue(this.ItemSource));
                                         if (groupGrid != null)
                                         {
                                             groupGrid.Children.Add(textBox);
@@ -512,7 +512,7 @@ namespace Shared.Control
                                     {
                                         StackPanel sp = new StackPanel();
                                         sp.Orientation = System.Windows.Controls.Orientation.Vertical;
-                                        byte[] bytes = (byte[])((PropertyInfo)pi).GetValue(this.ItemSource);
+                                        byte[] bytes = (byte[])pi.GetValue(this.ItemSource);
                                         if (bytes != null)
                                         {
                                             // The header text is replaced by the current byte
@@ -533,17 +533,17 @@ namespace Shared.Control
                                         removeButton.Content = "削除";
                                         removeButton.Width = 70;
                                         removeButton.Click += ButtonClearOnClick;
-                                        StackPanel sp2 = new StackPanel();
-                                        sp2.Orientation = Orientation.Horizontal;
+                                        StackPanel buttonPanel = new StackPanel();
+                                        buttonPanel.Orientation = Orientation.Horizontal;
                                         FlagContainer flag = new FlagContainer();
-                                        flag.Property = (PropertyInfo)pi;
+                                        flag.Property = pi;
                                         flag.Container = this.ItemSource;
                                         uploadButton.Tag = flag;
                                         removeButton.Tag = flag;
-                                        sp2.Children.Add(uploadButton);
-                                        sp2.Children.Add(removeButton);
+                                        buttonPanel.Children.Add(uploadButton);
+                                        buttonPanel.Children.Add(removeButton);
                                         sp.Children.Add(textBlock);
-                                        sp.Children.Add(sp2);
+                                        sp.Children.Add(buttonPanel);
                                         if (groupGrid != null)
                                         {
                                             groupGrid.Children.Add(sp);
@@ -601,7 +601,7 @@ namespace Shared.Control
                                                 // both unboxed as int. This requires the enum's
                                                 // underlying type to be int; another underlying type
                                                 // throws InvalidCastException.
-                                                if ((int)((PropertyInfo)pi).GetValue(this.ItemSource) == (int)value)
+                                                if ((int)pi.GetValue(this.ItemSource) == (int)value)
                                                 {
                                                     radioButton.IsChecked = true;
                                                 }
@@ -644,7 +644,7 @@ namespace Shared.Control
                                                 // value. For a value of 5 (binary 101), the member 4
                                                 // is checked and the member 2 is not. A member equal
                                                 // to 0 is never checked.
-                                                if ((((int)((PropertyInfo)pi).GetValue(this.ItemSource)) & (int)value) > 0)
+                                                if ((((int)pi.GetValue(this.ItemSource)) & (int)value) > 0)
                                                 {
                                                     checkBox.IsChecked = true;
                                                 }
@@ -679,18 +679,18 @@ namespace Shared.Control
                                             // itself must carry an EnumExtensionAttribute, whose
                                             // Name becomes the box header. The StackPanel or the
                                             // WrapPanel, whichever the layout built, is placed in it.
-                                            GroupBox groupBox1 = new GroupBox() { Header = propertyType.GetCustomAttribute<EnumExtensionAttribute>().Name };
-                                            groupBox1.Content = (Panel)stackPanel ?? wrapPanel;
+                                            GroupBox enumGroupBox = new GroupBox() { Header = propertyType.GetCustomAttribute<EnumExtensionAttribute>().Name };
+                                            enumGroupBox.Content = (Panel)stackPanel ?? wrapPanel;
                                             if (groupGrid != null)
                                             {
-                                                groupGrid.Children.Add(groupBox1);
+                                                groupGrid.Children.Add(enumGroupBox);
                                             }
                                             else
                                             {
-                                                this.gridProperties.Children.Add(groupBox1);
+                                                this.gridProperties.Children.Add(enumGroupBox);
                                             }
-                                            Grid.SetColumn(groupBox1, 1);
-                                            Grid.SetRow(groupBox1, groupGrid == null ? rowIndex : rowLayoutIndex);
+                                            Grid.SetColumn(enumGroupBox, 1);
+                                            Grid.SetRow(enumGroupBox, groupGrid == null ? rowIndex : rowLayoutIndex);
                                         }
                                         else
                                         {
@@ -790,10 +790,7 @@ namespace Shared.Control
             {
                 // The file's bytes are stored as a fresh array. The form is then rebuilt to
                 // refresh the size label, which has no binding.
-                MemoryStream s = new MemoryStream(File.ReadAllBytes(openFileDialog.FileName));
-                flag.Property.SetValue(flag.Container, s.ToArray());
-                s.Close();
-                s.Dispose();
+                flag.Property.SetValue(flag.Container, File.ReadAllBytes(openFileDialog.FileName));
                 // Rebuilding clears and recreates every control, so focus and any unbound edits in
                 // other fields are replaced by the object's current values.
                 this.DeployPropertyControls();
