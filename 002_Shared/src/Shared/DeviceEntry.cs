@@ -33,8 +33,8 @@ namespace Shared
             {
                 if (mi.MemberType == MemberTypes.Property)
                 {
-                    var moj = obj.GetType().GetProperty(mi.Name);
-                    this.GetType().GetProperty(mi.Name).SetValue(this, moj.GetValue(obj));
+                    var sourceProperty = obj.GetType().GetProperty(mi.Name);
+                    this.GetType().GetProperty(mi.Name).SetValue(this, sourceProperty.GetValue(obj));
                 }
             }
         }

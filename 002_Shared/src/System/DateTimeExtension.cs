@@ -4,9 +4,9 @@ namespace System
 {
     public static class DateTimeExtension
     {
-        public static string ToDateTimeString(this DateTime dto)
+        public static string ToDateTimeString(this DateTime dt)
         {
-            return string.Format("{0}", dto.Ticks);
+            return string.Format("{0}", dt.Ticks);
         }
         public static DateTime FromDateTimeString(this String str)
         {
@@ -20,7 +20,7 @@ namespace System
         {
             if (dt == null)
                 return 0;
-            return ((DateTime)dt).Year * 10000 + ((DateTime)dt).Month * 100 + ((DateTime)dt).Day;
+            return dt.Value.Year * 10000 + dt.Value.Month * 100 + dt.Value.Day;
         }
     }
 }

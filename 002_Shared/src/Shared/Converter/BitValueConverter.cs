@@ -32,14 +32,14 @@ namespace Shared.Converter
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             // Acquire converted integer expression.
-            int Para = (int)parameter;
+            int flag = (int)parameter;
 
             // Store integer expression of value so far in target, just in case.
             target = (int)value;
 
-            // if (target & Para) == 0: Evaluate if target bit switches are off. It returns false.
-            // if (target & Para) != 0: Evaluate if target bit switches are on. It returns true.
-            return (Para & target) != 0;
+            // if (target & flag) == 0: Evaluate if target bit switches are off. It returns false.
+            // if (target & flag) != 0: Evaluate if target bit switches are on. It returns true.
+            return (flag & target) != 0;
         }
 
         /// <summary>

@@ -121,9 +121,8 @@ namespace Shared.Extension
 					// hold them.
 					b = new Binding { Source = arg };
 				}
-				var binding = b;
 
-				bindingExpression.Bindings.Add(binding);
+				bindingExpression.Bindings.Add(b);
 			}
 
 			return bindingExpression.ProvideValue(serviceProvider);

@@ -50,9 +50,9 @@ namespace System.Extension
             {
                 TypeNameHandling = TypeNameHandling.All
             };
-            var strRecepie = JsonConvert.SerializeObject(obj, Newtonsoft.Json.Formatting.Indented);
+            var json = JsonConvert.SerializeObject(obj, Newtonsoft.Json.Formatting.Indented);
             StreamWriter w = new StreamWriter(file, false, Encoding.Unicode);
-            w.Write(strRecepie);
+            w.Write(json);
             w.Close();
             w.Dispose();
         }
@@ -62,9 +62,9 @@ namespace System.Extension
             {
                 TypeNameHandling = TypeNameHandling.Auto
             };
-            var strRecepie = JsonConvert.SerializeObject(obj, Newtonsoft.Json.Formatting.Indented);
+            var json = JsonConvert.SerializeObject(obj, Newtonsoft.Json.Formatting.Indented);
             StreamWriter w = new StreamWriter(file, false, Encoding.Unicode);
-            w.Write(strRecepie);
+            w.Write(json);
             w.Close();
             w.Dispose();
         }
