@@ -31,8 +31,8 @@ namespace Shared.Data.SQLite
             try
             {
                 var query = SqlHelper.BuildMinPrimaryQuery(typeof(T), false);
-                var index = collection.Connection.Query<int>(query);
-                this.index = index.First();
+                var keys = collection.Connection.Query<int>(query);
+                this.index = keys.First();
 
                 query = SqlHelper.BuildSelectQuery(typeof(T), true, true, null);
                 query += string.Format(" = {0}", this.index);
