@@ -11,7 +11,7 @@ namespace Shared {
     /// ログ
     /// </summary>
     public static class Logging {
-        private static object objLock = new object();
+        private static readonly object objLock = new object();
 
         /// <summary>
         /// ログファイル名
@@ -29,10 +29,6 @@ namespace Shared {
 
 
         public static void Write(string strLine) {
-            if (objLock == null) {
-                objLock = new object();
-            }
-
             lock ( objLock ) {
                 // A creation day other than today means the file is left over from an earlier
                 // month; it is emptied before appending.
@@ -109,10 +105,6 @@ namespace Shared {
 
 
         public static void WriteException(Exception e) {
-            if (objLock == null) {
-                objLock = new object();
-            }
-
             // Holding the lock across the block keeps it contiguous; Monitor is re-entrant, so the
             // nested Write calls can take it again.
             lock ( objLock ) {
