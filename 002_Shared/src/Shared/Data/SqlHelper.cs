@@ -277,26 +277,29 @@ namespace Shared.Data
                     else
                         flag = false;
 
-                    // A null value is written as NULL. Types containing int, long or boolean are
-                    // written bare; all others are quoted with single quotes doubled, so "O'Neil"
-                    // becomes 'O''Neil'.
-                    var value = p.Property.GetValue(obj);
-                    if (value == null)
-                    {
-                        strQuery.Append("NULL");
-                    }
-                    else if (dbType.Contains("int") || dbType.Contains("long") || dbType.Contains("boolean"))
-                    {
-                        strQuery.Append(string.Format("{0}", value));
-                    }
-                    else
-                    {
-                        strQuery.Append(string.Format("'{0}'", Convert.ToString(value).Replace("'", "''")));
-                    }
+                    strQuery.Append(ToSqlLiteral(dbType, p.Property.GetValue(obj)));
                 }
                 strQuery.Append(")");
             }
             return strQuery.ToString();
+        }
+
+        /// <summary>
+        /// The value as inline SQL, for the insert and update builders. A null value is written as
+        /// NULL. Types containing int, long or boolean are written bare; all others are quoted with
+        /// single quotes doubled, so "O'Neil" becomes 'O''Neil'.
+        /// </summary>
+        private static string ToSqlLiteral(string dbType, object value)
+        {
+            if (value == null)
+            {
+                return "NULL";
+            }
+            if (dbType.Contains("int") || dbType.Contains("long") || dbType.Contains("boolean"))
+            {
+                return string.Format("{0}", value);
+            }
+            return string.Format("'{0}'", Convert.ToString(value).Replace("'", "''"));
         }
 
         public static string BuildUpdateQuery(Type type, bool IsBracketOnly, bool IsAttachPrimaryCondition, object obj = null)
@@ -351,19 +354,7 @@ namespace Shared.Data
                 }
                 else if (obj != null)
                 {
-                    var value = p.Property.GetValue(obj);
-                    if (value == null)
-                    {
-                        strQuery.Append(p.Column.Name + " = NULL");
-                    }
-                    else if (dbType.Contains("int") || dbType.Contains("long") || dbType.Contains("boolean"))
-                    {
-                        strQuery.Append(string.Format("{0} = {1}", p.Column.Name, value));
-                    }
-                    else
-                    {
-                        strQuery.Append(string.Format("{0} = '{1}'", p.Column.Name, Convert.ToString(value).Replace("'", "''")));
-                    }
+                    strQuery.Append(p.Column.Name + " = " + ToSqlLiteral(dbType, p.Property.GetValue(obj)));
                 }
             }
 
