@@ -307,22 +307,21 @@ namespace Shared.Data.SQLite
         {
             lock (lockInsert)
             {
-                // The SQL is built from the type of the first element only, so every item must be
-                // of that same type. An empty sequence inserts nothing.
-                if (!objects.Any()) return;
-                var query = SqlHelper.BuildInsertQuery(objects.First().GetType(), false, null);
+                // objects is enumerated once. The SQL is built from the type of the first element
+                // only, so every item must be of that same type. An empty sequence inserts nothing.
+                var items = objects.ToArray();
+                if (items.Length == 0) return;
+                var query = SqlHelper.BuildInsertQuery(items[0].GetType(), false, null);
 
-                // objects may be enumerated up to four times here (Any, First, Count, ToArray), so a
-                // lazy sequence will run its source that many times.
-                if (objects.Count() == 1)
+                if (items.Length == 1)
                 {
-                    _sqliteConnection.Execute(query, objects.First(), transaction);
+                    _sqliteConnection.Execute(query, items[0], transaction);
                 }
                 else
                 {
                     // When Dapper gets an array as the parameter object, it executes the statement
                     // once per element, in order.
-                    _sqliteConnection.Execute(query, objects.ToArray(), transaction);
+                    _sqliteConnection.Execute(query, items, transaction);
                 }
             }
         }
