@@ -229,6 +229,23 @@ namespace FolderExplorer
             return (this.ErrorFileCount);
         }
 
+        /// <summary>
+        /// Records a file found on disk as an error file, with its full path as its name.
+        /// </summary>
+        private long AddErrorFile(FileData file)
+        {
+            return this.AddErrorFile(new FileErrorItemModel()
+            {
+                FileName = file.FullName,
+                Attributes = file.Attributes,
+                CreationTime = file.CreationTime,
+                LastAccessTime = file.LastAccessTime,
+                LastWriteTime = file.LastWriteTime,
+                FileSize = file.Length,
+                Date = DateTime.Now,
+            });
+        }
+
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public void AddFileTypeCountAndSize(string extension, long _count, long _size)
         {
@@ -512,15 +529,7 @@ namespace FolderExplorer
                     //パス長オーバーチェック
                     if (item.FullName.Length > 259)
                     {
-                        var errorfile = new FileErrorItemModel();
-                        errorfile.FileName = item.FullName;
-                        errorfile.Attributes = item.Attributes;
-                        errorfile.CreationTime = item.CreationTime;
-                        errorfile.LastAccessTime = item.LastAccessTime;
-                        errorfile.LastWriteTime = item.LastWriteTime;
-                        errorfile.FileSize = item.Length;
-                        errorfile.Date = DateTime.Now;
-                        this.AddErrorFile(errorfile);
+                        this.AddErrorFile(item);
                     }
 
                     f.Attributes = item.Attributes;
@@ -594,15 +603,7 @@ namespace FolderExplorer
                             //パス長オーバーチェック
                             if (getfile.FullName.Length > 259)
                             {
-                                var errorfile = new FileErrorItemModel();
-                                errorfile.FileName = getfile.FullName;
-                                errorfile.Attributes = getfile.Attributes;
-                                errorfile.CreationTime = getfile.CreationTime;
-                                errorfile.LastAccessTime = getfile.LastAccessTime;
-                                errorfile.LastWriteTime = getfile.LastWriteTime;
-                                errorfile.FileSize = getfile.Length;
-                                errorfile.Date = DateTime.Now;
-                                this.AddErrorFile(errorfile);
+                                this.AddErrorFile(getfile);
                             }
 
                             //Hashアルゴリズムの選択
@@ -636,9 +637,7 @@ namespace FolderExplorer
                         }
                         catch (Exception)
                         {
-                            this.AddErrorFile(new FileErrorItemModel() { FileName = getfile.FullName, Attributes = getfile.Attributes,
-                                CreationTime = getfile.CreationTime, LastAccessTime = getfile.LastAccessTime,
-                                LastWriteTime = getfile.LastWriteTime, FileSize = getfile.Length, Date = DateTime.Now });
+                            this.AddErrorFile(getfile);
                         }
                         updated |= Model.UpdateStatus.Added;
                     }
