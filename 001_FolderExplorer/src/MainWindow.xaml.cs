@@ -964,30 +964,8 @@ namespace FolderExplorer
             // ClearAll runs at the end of the constructor, so Log, RootFolderNode and parseFolder
             // must already exist by then.
             this.RootFolderNode.Clear();
-            this.parseFolder.Clear();
-            this.dataGridFiles.ItemsSource = null;
-            this.dataGridErrorFiles.ItemsSource = null;
-            this.dataGridFolders.ItemsSource = null;
-            this.dataGridFileTypes.ItemsSource = null;
-            this.dataGridCreation.ItemsSource = null;
-            this.dataGridLastAccess.ItemsSource = null;
-            this.dataGridLastWrite.ItemsSource = null;
-
-            this.statusLabelStatus.Text = "";
-            this.textBoxPath.Text = "";
-
-            // 保存ファイル名の初期化
-            this.DataFileName = null;
-
-            // データセット更新済みフラグの初期化
-            this.IsDataUpdated = false;
-
-            // The title returns to the bare application name because DataFileName was just
-            // cleared.
-            this.UpdateApplicationTitle();
-            // Search stays disabled until a scan completes or a data file loads.
-            this.textBoxSearch.IsEnabled = false;
-            this.ResetStatusTab();
+            // The rest is what a new scan clears too.
+            this.ClearForSearch();
 
             // インデクスの初期化
             this.ResetIndex();
@@ -1034,7 +1012,10 @@ namespace FolderExplorer
             // データセット更新済みフラグの初期化
             this.IsDataUpdated = false;
 
+            // The title returns to the bare application name because DataFileName was just
+            // cleared.
             this.UpdateApplicationTitle();
+            // Search stays disabled until a scan completes or a data file loads.
             this.textBoxSearch.IsEnabled = false;
             this.ResetStatusTab();
         }
