@@ -30,6 +30,11 @@ namespace FolderExplorer
         public NameMapper FileFolderNameMapper { get; set; }
 
         /// <summary>
+        /// Either option makes the scan number names through FileFolderNameMapper.
+        /// </summary>
+        private bool IsAnonymizing => Parameter.AnonymizeFolderName || Parameter.AnonymizeFileName;
+
+        /// <summary>
         /// Shared by every recursive scan task; its MaxThreadCount is re-read from Parameter at the
         /// start of each Parse or Update.
         /// </summary>
@@ -75,7 +80,7 @@ namespace FolderExplorer
             threadPool.MaxThreadCount = Parameter.ThreadCount;
             // The name mapper is attached only when anonymizing, so child name indexes come from
             // one shared mapper for the whole scan.
-            if (Parameter.AnonymizeFolderName || Parameter.AnonymizeFileName)
+            if (IsAnonymizing)
             {
                 folder.FileFolderNameMapper = FileFolderNameMapper;
             }
@@ -111,7 +116,7 @@ namespace FolderExplorer
         /// </summary>
         public async Task<FolderNode> Update(FolderNode folder)
         {
-            if (Parameter.AnonymizeFolderName || Parameter.AnonymizeFileName || folder.FileFolderNameMapper != null)
+            if (IsAnonymizing || folder.FileFolderNameMapper != null)
             {
                 return null;
             }
@@ -369,7 +374,7 @@ namespace FolderExplorer
                         {
                             // A failure while loading one child is logged and that child is
                             // skipped, so the rest of the level still gets scanned.
-                            var childNode = new FolderNode(Parameter.AnonymizeFolderName || Parameter.AnonymizeFileName ? FileFolderNameMapper : null);
+                            var childNode = new FolderNode(IsAnonymizing ? FileFolderNameMapper : null);
                             try
                             {
                                 {
