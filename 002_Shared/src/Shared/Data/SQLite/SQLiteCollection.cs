@@ -366,30 +366,20 @@ namespace Shared.Data.SQLite
         }
         public int CopyTo(System.Collections.Generic.List<T> list, int index, int count)
         {
-            // The filter appended after the built query compares against index, so index here is
-            // used as a starting key value, not a list position; at most count rows are returned.
-            var query = SqlHelper.BuildSelectQuery(typeof(T), false, true, null);
-            query += string.Format(" >= {0} LIMIT {1}", index, count);
-            var items = Connection?.Query<T>(query)?.ToList();
-            foreach (var item in items)
-            {
-                list.Add(item);
-            }
-            return items.Count();
+            return CopyRowsTo(list, index, count);
         }
         public int CopyTo(System.Collections.ObjectModel.Collection<T> list, int index, int count)
         {
-            var query = SqlHelper.BuildSelectQuery(typeof(T), false, true, null);
-            query += string.Format(" >= {0} LIMIT {1}", index, count);
-            var items = Connection?.Query<T>(query)?.ToList();
-            foreach (var item in items)
-            {
-                list.Add(item);
-            }
-            return items.Count();
+            return CopyRowsTo(list, index, count);
         }
         public int CopyTo(System.Collections.ObjectModel.ObservableCollection<T> list, int index, int count)
         {
+            return CopyRowsTo(list, index, count);
+        }
+        private int CopyRowsTo(ICollection<T> list, int index, int count)
+        {
+            // The filter appended after the built query compares against index, so index here is
+            // used as a starting key value, not a list position; at most count rows are returned.
             var query = SqlHelper.BuildSelectQuery(typeof(T), false, true, null);
             query += string.Format(" >= {0} LIMIT {1}", index, count);
             var items = Connection?.Query<T>(query)?.ToList();
